@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CarStateHolder : MonoBehaviour
+{
+	/// <summary>
+	/// Plain holder for the car's state value.
+	/// </summary>
+	public ContentSettings.CarState state;
+}

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Wraps a Photon player and reads its car, colour, nickname, number and tuning from the player's
+/// custom properties; setters only stage values until Save is called.
+/// </summary>
+public class PhotonPlayerHolder
+{
+    public PhotonPlayer Player { get; internal set; }
+
+    private int car;
+    private int carColorIndex;
+    private string carId = string.Empty;
+    private string nickname = "Blaster!";
+    private string carNumber = "PLAYER";
+    private string tuningState = string.Empty;
+
+    /// <summary>
+    /// Seeds every staged field from the current properties, so a later Save without setting
+    /// anything writes back what is already on the player.
+    /// </summary>
+    public static PhotonPlayerHolder With(PhotonPlayer player)
+    {
+        PhotonPlayerHolder holder = new PhotonPlayerHolder();
+        holder.Player = player;
+        holder.carId = holder.Car;
+        holder.carColorIndex = holder.CarColor;
+        holder.nickname = holder.Nickname;
+        holder.carNumber = holder.CarNumber;
+        holder.tuningState = holder.TuningState;
+        return holder;
+    }
+
+    public string Car
+    {
+        // Missing keys fall back to defaults: empty car id, colour -1, nickname "Blaster!", number
+        // "PLAYER".
+        get { return Player.customProperties.ContainsKey("player_car") ? (string)Player.customProperties["player_car"] : string.Empty; }
+        set { carId = value; }
+    }
+
+    public int CarColor
+    {
+        get { return Player.customProperties.ContainsKey("car_color") ? (int)Player.customProperties["car_color"] : -1; }
+        set { carColorIndex = value; }
+    }
+
+    public string Nickname
+    {
+        get { return Player.customProperties.ContainsKey("nickname") ? (string)Player.customProperties["nickname"] : "Blaster!"; }
+        set { nickname = value; }
+    }
+
+    public string CarNumber
+    {
+        get { return Player.customProperties.ContainsKey("car_number") ? (string)Player.customProperties["car_number"] : "PLAYER"; }
+        set { carNumber = value; }
+    }
+
+    public string TuningState
+    {
+        get { return GetTuningState(); }
+        set { tuningState = value; }
+    }
+
+    /// <summary>
+    /// Only the car id, nickname and tuning parts are sent; colour and number are staged but never
+    /// written here.
+    /// </summary>
+    public PhotonPlayerHolder Save()
+    {
+        Player.SetCustomProperties(GenerateProperties());
+        return this;
+    }
+
+    /// <summary>
+    /// Returns this so calls can be chained after With.
+    /// </summary>
+    private ExitGames.Client.Photon.Hashtable GenerateProperties()
+    {
+        ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+        props.Add("player_car", carId);
+        props.Add("nickname", nickname);
+
+        Dictionary<string, string> state = SaveTuningState();
+        foreach (string key in state.Keys)
+        {
+            props.Add(key, state[key]);
+        }
+
+        return props;
+    }
+
+    private Dictionary<string, string> SaveTuningState()
+    {
+        Dictionary<string, string> data = new Dictionary<string, string>();
+
+        // Tuning state is split into chunks of at most 255 characters, each under its own key
+        // tuning_state_part0, _part1 and so on.
+        int partSize = 255;
+        // Ceiling division, for example 600 characters gives 2 full parts plus 1 for the remaining
+        // 90, so 3 parts. An empty state gives 0 parts and writes no keys.
+        int partsCount = tuningState.Length / partSize + (tuningState.Length % partSize > 0 ? 1 : 0);
+
+        string part = string.Empty;
+        for (int i = 0; i < partsCount; i++)
+        {
+            part = tuningState.Substring(partSize * i, Mathf.Min(partSize, tuningState.Substring(partSize * i).Length));
+            data.Add(string.Format("{0}_part{1}", "tuning_state", i), part);
+        }
+
+        return data;
+    }
+
+    /// <summary>
+    /// Reassembles chunks in order, stopping at the first missing index, so a gap drops every later
+    /// part. Parts left over from a longer earlier state are not removed by Save and would still be
+    /// joined.
+    /// </summary>
+    private string GetTuningState()
+    {
+        string state = string.Empty;
+        for (int i = 0; Player.customProperties.ContainsKey(string.Format("{0}_part{1}", "tuning_state", i)); i++)
+        {
+            state += (string)Player.customProperties[string.Format("{0}_part{1}", "tuning_state", i)];
+        }
+        return state;
+    }
+}
