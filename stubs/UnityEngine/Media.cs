@@ -1,0 +1,173 @@
+// Plain stand-in for the Unity engine's renderer, material, texture, light, camera, audio and
+// animator, written from the scripts' calls. There is no renderer: these are plain data, and what
+// is set can be read back.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine {
+	public class Shader : Object {
+		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader> ();
+		public static Shader Find (string name) {
+			if (!shaders.TryGetValue (name, out var s)) shaders [name] = s = new Shader { name = name };
+			return s;
+		}
+	}
+
+	public class Material : Object {
+		readonly Dictionary<string, object> properties = new Dictionary<string, object> ();
+		public Shader shader;
+		public Material (Shader shader) { this.shader = shader; name = shader ? shader.name : ""; }
+		public Material (Material source) { CopyPropertiesFromMaterial (source); shader = source.shader; name = source.name; }
+		public Color color { get { return GetColor ("_Color"); } set { SetColor ("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture ("_MainTex"); } set { SetTexture ("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset ("_MainTex"); } set { SetTextureOffset ("_MainTex", value); } }
+		T Get<T> (string key) { return properties.TryGetValue (key, out var v) && v is T t ? t : default (T); }
+		public bool HasProperty (string name) { return properties.ContainsKey (name); }
+		public void SetColor (string name, Color value) { properties [name] = value; }
+		public Color GetColor (string name) { return properties.ContainsKey (name) ? Get<Color> (name) : Color.white; }
+		public void SetFloat (string name, float value) { properties [name] = value; }
+		public float GetFloat (string name) { return Get<float> (name); }
+		public void SetInt (string name, int value) { properties [name] = value; }
+		public void SetTexture (string name, Texture value) { properties [name] = value; }
+		public Texture GetTexture (string name) { return Get<Texture> (name); }
+		public void SetTextureOffset (string name, Vector2 value) { properties [name + "_ST"] = value; }
+		public Vector2 GetTextureOffset (string name) { return Get<Vector2> (name + "_ST"); }
+		public void EnableKeyword (string keyword) { properties ["#" + keyword] = true; }
+		public void DisableKeyword (string keyword) { properties.Remove ("#" + keyword); }
+		public bool IsKeywordEnabled (string keyword) { return properties.ContainsKey ("#" + keyword); }
+		public void CopyPropertiesFromMaterial (Material source) {
+			properties.Clear ();
+			foreach (var p in source.properties) properties [p.Key] = p.Value;
+		}
+	}
+
+	public class Renderer : Component {
+		Material[] shared = new Material[0], instances;
+		public bool enabled = true;
+		public Material sharedMaterial { get { return shared.FirstOrDefault (); } set { sharedMaterials = new [] { value }; } }
+		public Material[] sharedMaterials { get { return shared; } set { shared = value ?? new Material[0]; instances = null; } }
+		/// <summary>The renderer's own copies, made on first use as the engine does.</summary>
+		public Material[] materials {
+			get { return instances ?? (instances = shared.Select (m => m == null ? null : new Material (m) { name = m.name + " (Instance)" }).ToArray ()); }
+			set { shared = value ?? new Material[0]; instances = shared; }
+		}
+		public Material material { get { return materials.FirstOrDefault (); } set { materials = new [] { value }; } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+
+	public class Texture : Object {
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+		public FilterMode filterMode;
+		public TextureWrapMode wrapMode;
+	}
+	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Texture2D : Texture {
+		Color[] pixels;
+		public Texture2D (int width, int height) { this.width = width; this.height = height; pixels = Enumerable.Repeat (Color.clear, width * height).ToArray (); }
+		public Texture2D (int width, int height, TextureFormat format, bool mipmap) : this (width, height) { }
+		public Color GetPixel (int x, int y) { return pixels [Mathf.Clamp (y, 0, height - 1) * width + Mathf.Clamp (x, 0, width - 1)]; }
+		public void SetPixel (int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels [y * width + x] = color; }
+		public Color[] GetPixels () { return (Color[])pixels.Clone (); }
+		public void SetPixels (Color[] colors) { pixels = (Color[])colors.Clone (); }
+		public void Apply () { }
+		public bool Resize (int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
+		/// <summary>A valid PNG of the texture's size, blank (there is no renderer).</summary>
+		public byte[] EncodeToPNG () { return Png.Blank (width, height); }
+	}
+
+	static class Png {
+		internal static byte[] Blank (int w, int h) {
+			var raw = new byte[(w * 4 + 1) * h];
+			var deflated = new System.IO.MemoryStream ();
+			using (var z = new System.IO.Compression.DeflateStream (deflated, System.IO.Compression.CompressionMode.Compress, true)) z.Write (raw, 0, raw.Length);
+			var data = new List<byte> { 0x78, 0x01 };
+			data.AddRange (deflated.ToArray ());
+			uint a = 1, b = 0;
+			foreach (var x in raw) { a = (a + x) % 65521; b = (b + a) % 65521; }
+			data.AddRange (BigEndian ((b << 16) | a));
+			var png = new List<byte> { 137, 80, 78, 71, 13, 10, 26, 10 };
+			var header = new List<byte> (BigEndian ((uint)w));
+			header.AddRange (BigEndian ((uint)h));
+			header.AddRange (new byte[] { 8, 6, 0, 0, 0 });
+			Chunk (png, "IHDR", header.ToArray ());
+			Chunk (png, "IDAT", data.ToArray ());
+			Chunk (png, "IEND", new byte[0]);
+			return png.ToArray ();
+		}
+		static byte[] BigEndian (uint v) { return new [] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+		static void Chunk (List<byte> png, string type, byte[] body) {
+			png.AddRange (BigEndian ((uint)body.Length));
+			var crcPart = System.Text.Encoding.ASCII.GetBytes (type).Concat (body).ToArray ();
+			png.AddRange (crcPart);
+			uint crc = 0xffffffff;
+			foreach (var x in crcPart) { crc ^= x; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1; }
+			png.AddRange (BigEndian (crc ^ 0xffffffff));
+		}
+	}
+
+	public class Sprite : Object {
+		public Texture2D texture;
+		public Rect rect;
+		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+	}
+
+	public enum LightType { Spot, Directional, Point }
+	public class Light : Behaviour {
+		public float intensity = 1, range = 10;
+		public Color color = Color.white;
+		public LightType type = LightType.Point;
+	}
+
+	public class Camera : Behaviour {
+		public static Camera main { get { return Object.FindObjectsOfType<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera")); } }
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public bool orthographic;
+		public int cullingMask = -1;
+		public float[] layerCullDistances = new float[32];
+		public bool layerCullSpherical;
+		public Matrix4x4 projectionMatrix = Matrix4x4.identity, worldToCameraMatrix = Matrix4x4.identity;
+		public void ResetProjectionMatrix () { projectionMatrix = Matrix4x4.identity; }
+		public void ResetWorldToCameraMatrix () { worldToCameraMatrix = Matrix4x4.identity; }
+	}
+
+	public class AudioClip : Object {
+		public float length;
+	}
+	public class AudioSource : Behaviour {
+		public AudioClip clip;
+		public bool loop, playOnAwake = true, mute;
+		public float volume = 1, pitch = 1;
+		bool playing;
+		float endTime;
+		/// <summary>Playing until stopped, or until a non-looping clip's length has passed.</summary>
+		public bool isPlaying { get { return playing && (loop || clip == null || clip.length <= 0 || Time.time < endTime); } }
+		public void Play () { playing = true; endTime = Time.time + (clip ? clip.length : 0); }
+		public void Stop () { playing = false; }
+		public void Pause () { playing = false; }
+		public void PlayOneShot (AudioClip oneShot, float volumeScale = 1) { LastOneShot = oneShot; }
+		/// <summary>Readable back: the clip last played with PlayOneShot.</summary>
+		public AudioClip LastOneShot { get; private set; }
+	}
+
+	public class Animator : Behaviour {
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object> ();
+		public float speed = 1;
+		public void SetInteger (string name, int value) { parameters [name] = value; }
+		public int GetInteger (string name) { return parameters.TryGetValue (name, out var v) && v is int i ? i : 0; }
+		public void SetFloat (string name, float value) { parameters [name] = value; }
+		public float GetFloat (string name) { return parameters.TryGetValue (name, out var v) && v is float f ? f : 0; }
+		public void SetBool (string name, bool value) { parameters [name] = value; }
+		public bool GetBool (string name) { return parameters.TryGetValue (name, out var v) && v is bool b && b; }
+		public void SetTrigger (string name) { parameters [name] = true; }
+		public void ResetTrigger (string name) { parameters.Remove (name); }
+		/// <summary>Readable back: whether a trigger was set and not reset.</summary>
+		public bool IsTriggerSet (string name) { return GetBool (name); }
+	}
+}

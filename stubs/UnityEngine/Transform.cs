@@ -1,0 +1,113 @@
+// Plain stand-in for the Unity engine's Transform hierarchy and RectTransform, written from the
+// scripts' calls: parenting, local and world position, rotation, scale, sibling order.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Transform : Component, IEnumerable {
+		internal Transform parentValue;
+		internal List<Transform> children = new List<Transform> ();
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent { get { return parentValue; } set { SetParent (value, true); } }
+		public Transform root { get { var t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild (int index) { return children [index]; }
+		public IEnumerator GetEnumerator () { return new List<Transform> (children).GetEnumerator (); }
+
+		public Vector3 position {
+			get { return parentValue == null ? localPosition : parentValue.TransformPoint (localPosition); }
+			set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint (value); }
+		}
+		public Quaternion rotation {
+			get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+			set { localRotation = parentValue == null ? value : Quaternion.Inverse (parentValue.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
+		public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale (parentValue.lossyScale, localScale); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+
+		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale (lossyScale, p); }
+		public Vector3 InverseTransformPoint (Vector3 p) {
+			var s = lossyScale;
+			var local = Quaternion.Inverse (rotation) * (p - position);
+			return new Vector3 (s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+		}
+		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
+		public void Translate (Vector3 translation) { position += rotation * translation; }
+		public void Rotate (Vector3 eulers) { localRotation = localRotation * Quaternion.Euler (eulers); }
+		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
+		public void LookAt (Transform target) { LookAt (target.position); }
+		public void LookAt (Vector3 worldPosition) { if (worldPosition != position) rotation = Quaternion.LookRotation (worldPosition - position); }
+		public void SetPositionAndRotation (Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
+
+		public void SetParent (Transform p) { SetParent (p, true); }
+		public void SetParent (Transform p, bool worldPositionStays) {
+			if (p == parentValue) return;
+			Vector3 pos = position, scale = lossyScale;
+			Quaternion rot = rotation;
+			bool wasActive = gameObject.activeInHierarchy;
+			if (parentValue != null) parentValue.children.Remove (this);
+			parentValue = p;
+			if (p != null) {
+				p.children.Add (this);
+				gameObject.SetAsset (p.gameObject.isAsset);
+			}
+			if (worldPositionStays) {
+				position = pos;
+				rotation = rot;
+				var ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3 (ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
+			}
+			if (!gameObject.InScene || Host.Deferring) return;
+			if (!wasActive && gameObject.activeInHierarchy) Host.Activate (gameObject);
+			else if (wasActive && !gameObject.activeInHierarchy) Host.Deactivate (gameObject);
+		}
+
+		public Transform Find (string n) {
+			var parts = n.Split ('/');
+			var t = this;
+			foreach (var part in parts) {
+				t = t.children.Find (c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public bool IsChildOf (Transform p) { for (var t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+		public int GetSiblingIndex () { return parentValue == null ? 0 : parentValue.children.IndexOf (this); }
+		public void SetSiblingIndex (int index) {
+			if (parentValue == null) return;
+			parentValue.children.Remove (this);
+			parentValue.children.Insert (Mathf.Clamp (index, 0, parentValue.children.Count), this);
+		}
+		public void SetAsLastSibling () { SetSiblingIndex (int.MaxValue); }
+		public void SetAsFirstSibling () { SetSiblingIndex (0); }
+
+		// UI components turn the Transform into a RectTransform, keeping its place in the hierarchy.
+		internal void MakeRect () {
+			if (this is RectTransform) return;
+			var r = new RectTransform { parentValue = parentValue, children = children, localPosition = localPosition, localRotation = localRotation, localScale = localScale };
+			r.gameObjectValue = gameObject;
+			gameObject.components [0] = r;
+			if (parentValue != null) parentValue.children [parentValue.children.IndexOf (this)] = r;
+			foreach (var c in children) c.parentValue = r;
+			destroyed = true;
+		}
+	}
+
+	public class RectTransform : Transform {
+		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f), anchorMax = new Vector2 (0.5f, 0.5f);
+		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
+		public Vector2 sizeDelta = new Vector2 (100, 100);
+		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3 (value.x, value.y, localPosition.z); } }
+		public Rect rect { get { return new Rect (-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+		public enum Axis { Horizontal, Vertical }
+		public void SetSizeWithCurrentAnchors (Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
+	}
+}
