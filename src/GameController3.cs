@@ -134,11 +134,11 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 
 
 	void OnEnable() {
-		AdsManagerV2.onRewardWatched += OnPlayerWatchedRewardVideo;
+		AdsManager.onRewardWatched += OnPlayerWatchedRewardVideo;
 	}
 
 	void OnDisable() {
-		AdsManagerV2.onRewardWatched -= OnPlayerWatchedRewardVideo;
+		AdsManager.onRewardWatched -= OnPlayerWatchedRewardVideo;
 	}
 
 	/// <summary>
@@ -393,11 +393,15 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 	}
 
 	public void OnBtnResetCar() {
-		// Accepts at most one reset per delay window, measured in real time so a paused time scale
-		// does not stretch it; with the default 2 s, a press at 10.5 s after one at 9 s is
-		// ignored.
+		// Sets the car upright where it stands (its heading kept), 1 m higher and at rest. At most
+		// one reset per delay window, measured in real time so a paused time scale does not stretch
+		// it; with the default 2 s, a press at 10.5 s after one at 9 s is ignored.
 		if (lastResetTime + resetCarDelaySeconds < Time.realtimeSinceStartup) {
 			lastResetTime = Time.realtimeSinceStartup;
+			car.rotation = Quaternion.Euler(0, car.eulerAngles.y, 0);
+			car.position += Vector3.up;
+			Rigidbody body = car.GetComponent<Rigidbody>();
+			body.velocity = body.angularVelocity = Vector3.zero;
 		}
 	}
 
@@ -509,7 +513,7 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 	public void OnBtnRefuel() {
 		// With no ads manager present the button does nothing; the connection check runs only when
 		// the ad fails to start.
-		if (AdsManagerV2.Instance && !AdsManagerV2.Instance.ShowRewardedVideo(AdShowingType.USE_ORDER)) {
+		if (AdsManager.Instance && !AdsManager.Instance.ShowAdsReward()) {
 			StartCoroutine(CheckInternetConnection());
 		}
 	}

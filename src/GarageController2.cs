@@ -170,12 +170,12 @@ Graphics device vendor: {9}",
     /// </summary>
     void OnEnable()
     {
-        AdsManagerV2.onRewardWatchFail += AdsManager_Instance_OnPlayerRewardFail;
+        AdsManager.onRewardWatchFailed += AdsManager_Instance_OnPlayerRewardFail;
     }
 
     void OnDisable()
     {
-        AdsManagerV2.onRewardWatchFail -= AdsManager_Instance_OnPlayerRewardFail;
+        AdsManager.onRewardWatchFailed -= AdsManager_Instance_OnPlayerRewardFail;
     }
     #endregion overrides
 
@@ -326,8 +326,8 @@ Graphics device vendor: {9}",
     #region Dialog callbacks
     public void OnApplyWatchingRewardVideo()
     {
-        if (AdsManagerV2.Instance)
-            AdsManagerV2.Instance.ShowRewardedVideo(AdShowingType.USE_ORDER);
+        if (AdsManager.Instance)
+            AdsManager.Instance.ShowAdsReward();
     }
 
     public void OnCloseDialog()
@@ -412,7 +412,7 @@ Graphics device vendor: {9}",
             lockButton.onPurchaseComplete.AddListener(product => {
                 cs.state.Available = true;
                 // Any car bought with real money also turns ads off.
-                AdsSettingsV2.Instance.AdsEnabled = false;
+                AdsManager.AdsEnabled = false;
                 UpdateButtons();
             });
         }
@@ -733,7 +733,7 @@ Graphics device vendor: {9}",
 
     public void OnRateButtonClick()
     {
-        Application.OpenURL(AdsSettingsV2.Instance.AppMarketURL);
+        Application.OpenURL(AdsManager.Instance.MarketUrl);
     }
 
     #region iap

@@ -59,12 +59,12 @@ public class MainMenuController : MonoBehaviour
 
     public void OnBtnMore()
     {
-        Application.OpenURL(AdsSettingsV2.Instance.DeveloperURL);
+        Application.OpenURL(AdsManager.Instance.DeveloperProfileUrl);
     }
 
     public void OnBtnRate()
     {
-        Application.OpenURL(AdsSettingsV2.Instance.AppMarketURL);
+        Application.OpenURL(AdsManager.Instance.MarketUrl);
     }
 
     public void OnBtnGarage()
@@ -84,7 +84,7 @@ public class MainMenuController : MonoBehaviour
 
     public void OnBtnExitTryOurGames()
     {
-        Application.OpenURL(AdsSettingsV2.Instance.AppMarketURL);
+        Application.OpenURL(AdsManager.Instance.MarketUrl);
     }
 
     public void OnBtnFreeRide()

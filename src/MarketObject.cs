@@ -5,13 +5,13 @@ using UnityEngine.Events;
 
 public class MarketObject : MonoBehaviour
 {
-    public List<Market> targetMarkets = new List<Market>();
+    public List<AdsManager.Market> targetMarkets = new List<AdsManager.Market>();
 
     private void OnEnable()
     {
         // The object hides itself when the current market is not in the list, and it stays
         // inactive afterwards.
-        if(!targetMarkets.Contains(AdsSettingsV2.Instance.market))
+        if(!targetMarkets.Contains(AdsManager.Instance.market))
         {
             gameObject.SetActive(false);
         }

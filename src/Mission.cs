@@ -292,6 +292,17 @@ public abstract class Mission : MonoBehaviour
     }
 
     /// <summary>
+    /// The finish Checkpoint under the mission was reached: a running mission ends in success.
+    /// </summary>
+    void CheckpointTriggered()
+    {
+        if (Started)
+        {
+            FinishMission();
+        }
+    }
+
+    /// <summary>
     /// Старт задания
     /// </summary>
     protected abstract void OnMissionStart();

@@ -23,10 +23,10 @@ public class NativeShare : MonoBehaviour
 
         // The market link is added only for the Google Play market, overwriting the inspector
         // value.
-        addMarketLink = RALNEDEX.AdsSettingsV2.Instance.market == RALNEDEX.Market.GooglePlay;
+        addMarketLink = AdsManager.Instance.market == AdsManager.Market.GooglePlay;
         if (addMarketLink)
         { 
-            url = RALNEDEX.AdsSettingsV2.Instance.AppMarketURL;
+            url = AdsManager.Instance.MarketUrl;
         }
 
         Share(shareText, shotMediaPath, url, subject, chooserTitle);

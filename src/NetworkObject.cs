@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 
 /// <summary>
 /// Disables the listed components on copies this client doesn't own.

@@ -11,6 +11,7 @@ using System.Runtime.Serialization;
 namespace UnityEngine {
 	static class Cloner {
 		internal static Object Clone (Object original, Transform parent, Vector3? position, Quaternion? rotation) {
+			if (original is Material material) return new Material (material) { name = material.name + "(Clone)" };
 			if (original is ScriptableObject so) {
 				var copy = (ScriptableObject)Activator.CreateInstance (so.GetType (), true);
 				CopyFields (so, copy, new Dictionary<object, object> ());

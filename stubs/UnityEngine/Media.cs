@@ -36,13 +36,15 @@ namespace UnityEngine {
 		public void DisableKeyword (string keyword) { properties.Remove ("#" + keyword); }
 		public bool IsKeywordEnabled (string keyword) { return properties.ContainsKey ("#" + keyword); }
 		public void CopyPropertiesFromMaterial (Material source) {
+			if (source == this) return;
 			properties.Clear ();
 			foreach (var p in source.properties) properties [p.Key] = p.Value;
 		}
 	}
 
 	public class Renderer : Component {
-		Material[] shared = new Material[0], instances;
+		[SerializeField] Material[] shared = new Material[0];
+		Material[] instances;
 		public bool enabled = true;
 		public Material sharedMaterial { get { return shared.FirstOrDefault (); } set { sharedMaterials = new [] { value }; } }
 		public Material[] sharedMaterials { get { return shared; } set { shared = value ?? new Material[0]; instances = null; } }
@@ -166,6 +168,15 @@ namespace UnityEngine {
 		public void SetBool (string name, bool value) { parameters [name] = value; }
 		public bool GetBool (string name) { return parameters.TryGetValue (name, out var v) && v is bool b && b; }
 		public void SetTrigger (string name) { parameters [name] = true; }
+		public void SetTrigger (int id) { SetTrigger (names [id]); }
+		static readonly Dictionary<int, string> names = new Dictionary<int, string> ();
+		/// <summary>The parameter's id; the name is kept so that the id reaches the same parameter.</summary>
+		public static int StringToHash (string name) {
+			int hash = -2128831035;
+			foreach (char c in name) hash = (hash ^ c) * 16777619;
+			names [hash] = name;
+			return hash;
+		}
 		public void ResetTrigger (string name) { parameters.Remove (name); }
 		/// <summary>Readable back: whether a trigger was set and not reset.</summary>
 		public bool IsTriggerSet (string name) { return GetBool (name); }

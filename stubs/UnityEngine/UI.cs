@@ -53,21 +53,24 @@ namespace UnityEngine.Events {
 	}
 }
 
-namespace UnityEngine.EventSystems {
-	public class UIBehaviour : MonoBehaviour { }
-	public class EventSystem : UIBehaviour { public static EventSystem current; }
-}
-
-namespace UnityEngine.UI {
+namespace UnityEngine {
 	public class Canvas : Behaviour, IRequiresRect {
 		public int sortingOrder;
+		public float scaleFactor = 1;
 		public Camera worldCamera;
 	}
 	public class CanvasGroup : Component {
 		public float alpha = 1;
 		public bool interactable = true, blocksRaycasts = true;
 	}
+}
 
+namespace UnityEngine.EventSystems {
+	public class UIBehaviour : MonoBehaviour { }
+	public class EventSystem : UIBehaviour { public static EventSystem current; }
+}
+
+namespace UnityEngine.UI {
 	public struct UIVertex {
 		public Vector3 position, normal;
 		public Color32 color;

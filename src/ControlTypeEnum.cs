@@ -1,0 +1,2 @@
+// The steering input, in the order of the control-type choice (GameController3.SetControlType).
+public enum ControlTypeEnum { Accelerometr, Arrows, SteeringWheel }

@@ -1,0 +1,2 @@
+// How a driving level is played: solo, or online free ride.
+public enum GameType { SINGLE_PLAYER, MULTIPLAYER_FREE_RIDE }

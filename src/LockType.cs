@@ -1,0 +1,2 @@
+// How a locked car is bought in the garage: with coins, in the store, or either way.
+public enum LockType { MONEY, DONATE, DONATE_MONEY }

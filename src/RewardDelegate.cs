@@ -1,0 +1,2 @@
+// The callback of AdsManager's reward events.
+public delegate void RewardDelegate ();

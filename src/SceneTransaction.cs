@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace OG.Instruments.Game {
+	// Values one scene hands to the next. A plain object, not a scene object, so it outlives
+	// scene loads; where nothing was handed the reader's default is returned.
+	public class SceneTransaction {
+		static SceneTransaction instance;
+		public static SceneTransaction Instance { get { return instance ?? (instance = new SceneTransaction ()); } }
+
+		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
+
+		public void Set (string key, object value) {
+			values [key] = value;
+		}
+
+		public T Get<T> (string key, T defaultValue) {
+			object value;
+			return values.TryGetValue (key, out value) && value is T ? (T)value : defaultValue;
+		}
+
+		public int GetInt (string key, int defaultValue) {
+			return Get (key, defaultValue);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// On a car: where the passenger of the girl mission sits.
+public class SpawnPlacesHolder : MonoBehaviour {
+	public Transform girlSitPlace;
+}
