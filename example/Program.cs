@@ -104,7 +104,7 @@ public static class Game {
 		var world = UnityEngine.Object.FindObjectsOfType<Collider> ().Where (c => c.enabled && c.name != "car").Select (c => c.name).Distinct ();
 		var s = "[" + scene + "]\n  texts: " + string.Join (" | ", texts) + "\n  buttons: " + string.Join (", ", buttons);
 		var gc = UnityEngine.Object.FindObjectOfType<GameController3> ();
-		if (gc && gc.GetPlayerCar ()) s += "\n  car at " + gc.GetPlayerCar ().position + "; objects: " + string.Join (", ", world);
+		if (gc && gc.GetPlayerCar ()) s += "\n  car at " + gc.GetPlayerCar ().position + ", fuel " + gc.GetPlayerCar ().GetComponent<Gasoline> ().gasoline.ToString ("0.0") + "; objects: " + string.Join (", ", world);
 		if (Application.LastOpenedUrl != null) s += "\n  last opened URL: " + Application.LastOpenedUrl;
 		return s;
 	}

@@ -85,6 +85,16 @@ namespace UnityEngine {
 			return t.IsValueType || t.IsDefined (typeof (SerializableAttribute), false);
 		}
 
+		/// <summary>As the engine's deserialization: serialized fields of class types are never null.</summary>
+		internal static void FillDefaults (object component) {
+			foreach (var f in SerializedFields (component.GetType ()))
+				if (f.GetValue (component) == null && !typeof (Object).IsAssignableFrom (f.FieldType) && f.FieldType != typeof (string)) {
+					var t = f.FieldType;
+					if (t.IsArray) f.SetValue (component, Array.CreateInstance (t.GetElementType (), 0));
+					else if (!t.IsAbstract && t.GetConstructor (Type.EmptyTypes) != null) f.SetValue (component, Activator.CreateInstance (t));
+				}
+		}
+
 		internal static void CopyFields (object from, object to, Dictionary<object, object> map) {
 			foreach (var f in SerializedFields (from.GetType ()))
 				f.SetValue (to, CopyValue (f.GetValue (from), map, 0));

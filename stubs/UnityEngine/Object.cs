@@ -102,6 +102,7 @@ namespace UnityEngine {
 					if (need != null && !GetComponent (need)) AddComponent (need);
 			if (typeof (RectTransform).IsAssignableFrom (type)) { transform.MakeRect (); return transform; }
 			var c = (Component)Activator.CreateInstance (type, true);
+			Cloner.FillDefaults (c);
 			Attach (c);
 			if (c is IRequiresRect) transform.MakeRect ();
 			if (InScene && activeInHierarchy && !Host.Deferring) Host.Activate (this);
