@@ -9,9 +9,6 @@ namespace OG.Instruments.Game {
 
 		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
 
-		public void Set (string key, object value) {
-			values [key] = value;
-		}
 
 		public T Get<T> (string key, T defaultValue) {
 			object value;
