@@ -9,7 +9,6 @@ namespace OG.Instruments.Game {
 
 		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
 
-
 		public T Get<T> (string key, T defaultValue) {
 			object value;
 			return values.TryGetValue (key, out value) && value is T ? (T)value : defaultValue;
