@@ -27,8 +27,8 @@ public class CarTuningController : MonoBehaviour
         public float unlockedMinutes;
 
         /// <summary>
-        /// Prefs keys of the unlock: the car id ("_wheel" added for wheel colours) and the index in
-        /// its list, filled by the owning controller whenever its colour lists are read.
+        /// Prefs keys of the unlock: the car id and the index in its list (body and wheel colours
+        /// share them, as the garage reads them), filled whenever the controller's lists are read.
         /// </summary>
         [NonSerialized] public string prefsId;
         [NonSerialized] public int index;
