@@ -759,6 +759,7 @@ Graphics device vendor: {9}",
                 color.MakeAvailable();
         }
 
+        AdsManager.AdsEnabled = false;
         UpdateCurrentCar();
     }
     #endregion iap
