@@ -8,8 +8,8 @@ public static partial class Scenes {
 
 	public static void Level (GameType type) {
 		var root = Make.Obj ("GameController");
-		var gui = root.AddComponent<GuiController3> ();
 		var gc = root.AddComponent<GameController3> ();
+		var gui = root.AddComponent<GuiController3> ();
 		gc.defaultGameType = type;
 		gc.enableGasoline = true;
 		gc.singlePlayerSpawnPoints = Make.Obj ("SpawnPoints").transform;

@@ -42,11 +42,13 @@ namespace UnityEngine {
 					foreach (var rb in go.components.OfType<Rigidbody> ())
 						if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
 			var colliders = Host.Objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<Collider> ()).Where (c => c.Live).ToList ();
+			var bodies = colliders.Select (c => c.attachedRigidbody).ToList ();
+			var bounds = colliders.Select (c => c is BoxCollider box ? WorldBounds (box) : new Bounds (c.Center, Vector3.one * 2 * c.Radius)).ToList ();
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders [i], b = colliders [j];
-					if ((a.isTrigger || b.isTrigger) && a.attachedRigidbody != b.attachedRigidbody | a.attachedRigidbody == null && Overlap (a, b)) now.Add (a.id < b.id ? (a, b) : (b, a));
+					if ((a.isTrigger || b.isTrigger) && (bodies [i] != bodies [j] || bodies [i] == null) && Touch (bounds [i], bounds [j]) && Overlap (a, b)) now.Add (a.id < b.id ? (a, b) : (b, a));
 				}
 			foreach (var pair in now) Send (pair, touching.Contains (pair) ? "OnTriggerStay" : "OnTriggerEnter");
 			foreach (var pair in touching) if (!now.Contains (pair) && pair.Item1 && pair.Item2) Send (pair, "OnTriggerExit");
@@ -67,7 +69,7 @@ namespace UnityEngine {
 		static bool Overlap (Collider a, Collider b) {
 			if (a is BoxCollider && !(b is BoxCollider)) return Overlap (b, a);
 			if (b is BoxCollider box) {
-				if (a is BoxCollider other) return BoxBox (other, box);
+				if (a is BoxCollider) return true; // boxes are compared by their world-aligned bounds
 				var local = box.transform.InverseTransformPoint (a.Center) - box.center;
 				var half = box.size * 0.5f;
 				var closest = new Vector3 (Mathf.Clamp (local.x, -half.x, half.x), Mathf.Clamp (local.y, -half.y, half.y), Mathf.Clamp (local.z, -half.z, half.z));
@@ -75,9 +77,7 @@ namespace UnityEngine {
 			}
 			return Vector3.Distance (a.Center, b.Center) <= a.Radius + b.Radius;
 		}
-		// Boxes are compared by their world-aligned bounds.
-		static bool BoxBox (BoxCollider a, BoxCollider b) {
-			Bounds A = WorldBounds (a), B = WorldBounds (b);
+		static bool Touch (Bounds A, Bounds B) {
 			return A.min.x <= B.max.x && A.max.x >= B.min.x && A.min.y <= B.max.y && A.max.y >= B.min.y && A.min.z <= B.max.z && A.max.z >= B.min.z;
 		}
 		static Bounds WorldBounds (BoxCollider box) {
