@@ -132,7 +132,9 @@ namespace UnityEngine {
 		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public bool orthographic;
 		public int cullingMask = -1;
-		public float[] layerCullDistances = new float[32];
+		[SerializeField] float[] cullDistances = new float[32];
+		// A copy each way, as the engine gives it: changes count only once assigned back.
+		public float[] layerCullDistances { get { return (float[])cullDistances.Clone (); } set { cullDistances = (float[])value.Clone (); } }
 		public bool layerCullSpherical;
 		public Matrix4x4 projectionMatrix = Matrix4x4.identity, worldToCameraMatrix = Matrix4x4.identity;
 		public void ResetProjectionMatrix () { projectionMatrix = Matrix4x4.identity; }
