@@ -15,6 +15,12 @@ public abstract class GameTest {
 		Host.Reset ();
 		PlayerPrefs.DeleteAll ();
 		PlayerInfo.IsAdmin = false;
+		ChartboostSDK.Chartboost.SetAvailable (false, false);
+		AdColony.SetAvailable (false, false);
+		UnityEngine.Advertisements.Advertisement.SetReady (null, false);
+		UnityEngine.Advertisements.Advertisement.SetReady ("rewardedVideo", false);
+		ChartboostSDK.Chartboost.LastShown = null;
+		AdColony.LastShownZone = UnityEngine.Advertisements.Advertisement.LastShownZone = null;
 		Assets.Register ();
 		Scenes.Register ();
 	}

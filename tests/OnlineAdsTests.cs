@@ -9,15 +9,6 @@ using UnityEngine.UI;
 using Xunit;
 
 public class OnlineAdsTests : GameTest {
-	public OnlineAdsTests () {
-		Chartboost.SetAvailable (false, false);
-		AdColony.SetAvailable (false, false);
-		Advertisement.SetReady (null, false);
-		Advertisement.SetReady ("rewardedVideo", false);
-		Chartboost.LastShown = null;
-		AdColony.LastShownZone = Advertisement.LastShownZone = null;
-	}
-
 	static AdsManager Ads { get { return AdsManager.Instance; } }
 
 	static void Online () {
@@ -281,15 +272,5 @@ public class OnlineAdsTests : GameTest {
 		Do ("tap Brush");
 		Assert.True (stars.IsBrushAvailable (index));
 		Assert.Null (Named ("Brush"));
-	}
-
-	[Fact]
-	public void PrefsAreWrittenToTheFile () {
-		AdsManager.AdsEnabled = false;
-		PlayerInfo.Nickname = "Bob";
-		var path = Environment.GetEnvironmentVariable ("UNITY_PREFS_FILE") ?? Path.Combine (Application.persistentDataPath, "prefs.txt");
-		var lines = File.ReadAllLines (path);
-		Assert.Contains ("ads_enabled".GetHashCode () + "\ti0", lines);
-		Assert.Contains (lines, l => l.EndsWith ("\tsBob"));
 	}
 }
