@@ -64,6 +64,7 @@ public static partial class Scenes {
 	}
 
 	static void Splash () {
+		Ads ();
 		var logo = Make.Obj ("Logo", Make.Add<Canvas> ("SplashCanvas").transform);
 		logo.AddComponent<Image> ();
 		var fader = logo.AddComponent<ScreenFader> ();
@@ -71,7 +72,8 @@ public static partial class Scenes {
 		fader.showLogoDelay = 1;
 	}
 
-	static void Menu () {
+	/// <summary>The AdsManager that persists: the first scene holds one, a later copy destroys itself.</summary>
+	static void Ads () {
 		var ads = Make.Add<AdsManager> ("AdsManager");
 		ads.profileGooglePlayUrl = "https://play.example.com/store/apps/developer?id=example";
 		ads.adcolonyAppId_GP = "app-example";
@@ -81,7 +83,10 @@ public static partial class Scenes {
 		ads.unityadsZoneV4VC_GP = "rewardedVideo";
 		ads.adsInMainMenu = ads.adsInGarage = ads.adsInLoading = ads.adsAtPause = ads.adsAtMissionEnd = true;
 		ads.delayBetweenAds = 60;
+	}
 
+	static void Menu () {
+		Ads ();
 		var canvas = Make.Add<Canvas> ("MenuCanvas").transform;
 		Make.Add<BuildBehaviour> ("Build", canvas);
 		Make.Add<Patches> ("Patches", canvas).newVersionCode = 2;
