@@ -67,7 +67,6 @@ namespace DG.Tweening {
 		internal static Tween Add(Tween tween) {
 			if (!instance) {
 				GameObject holder = new GameObject("[Tweens]");
-				holder.hideFlags = HideFlags.HideInHierarchy;
 				DontDestroyOnLoad(holder);
 				instance = holder.AddComponent<TweenRunner>();
 			}

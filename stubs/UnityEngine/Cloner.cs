@@ -50,7 +50,7 @@ namespace UnityEngine {
 			if (source.transform is RectTransform sr) {
 				go.transform.MakeRect ();
 				var r = (RectTransform)go.transform;
-				r.anchorMin = sr.anchorMin; r.anchorMax = sr.anchorMax; r.pivot = sr.pivot; r.sizeDelta = sr.sizeDelta;
+				r.pivot = sr.pivot; r.sizeDelta = sr.sizeDelta;
 			}
 			map [source.transform] = go.transform;
 			foreach (var c in source.components.Skip (1)) {

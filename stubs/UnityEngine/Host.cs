@@ -13,7 +13,7 @@ namespace UnityEngine {
 	public static class Host {
 		internal static readonly List<GameObject> Objects = new List<GameObject> ();
 		static readonly List<Coroutine> coroutines = new List<Coroutine> ();
-		static readonly List<(MonoBehaviour owner, string method, float time, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)> ();
+		static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)> ();
 		static readonly List<(Object target, float time)> pendingDestroys = new List<(Object, float)> ();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo> ();
 		static float fixedAccumulator;
@@ -55,6 +55,12 @@ namespace UnityEngine {
 				if (c is Behaviour b && b.live) Disable (b);
 			foreach (var mb in go.components.OfType<MonoBehaviour> ()) StopCoroutines (mb, co => true);
 			foreach (Transform child in go.transform) Deactivate (child.gameObject);
+		}
+		/// <summary>After a change of active state or parent: OnEnable or OnDisable where it changed.</summary>
+		internal static void ActiveChanged (GameObject go, bool wasActive) {
+			if (!go.InScene || Deferring) return;
+			if (!wasActive && go.activeInHierarchy) Activate (go);
+			else if (wasActive && !go.activeInHierarchy) Deactivate (go);
 		}
 		internal static void Enable (Behaviour b) { b.live = true; if (b is MonoBehaviour) Call (b, "OnEnable", null); }
 		internal static void Disable (Behaviour b) { b.live = false; if (b is MonoBehaviour) Call (b, "OnDisable", null); }
@@ -145,7 +151,7 @@ namespace UnityEngine {
 					continue;
 				}
 				var y = top.Current;
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push (nested); continue; }
+				if (y is IEnumerator nested) { co.stack.Push (nested); continue; }
 				co.waitFor = y;
 				co.yieldFrame = frame;
 				if (y is WaitForSeconds w) co.resumeTime = Time.time + w.seconds;
@@ -155,12 +161,9 @@ namespace UnityEngine {
 		static bool Ready (Coroutine co, string phase) {
 			switch (co.waitFor) {
 			case WaitForEndOfFrame _: return phase == "end";
-			case WaitForFixedUpdate _: return phase == "fixed";
 			case WaitForSeconds _: return phase == "update" && Time.time >= co.resumeTime;
 			case Coroutine other: return phase == "update" && other.done;
 			case WWW www: return phase == "update" && www.isDone;
-			case AsyncOperation op: return phase == "update" && op.isDone;
-			case CustomYieldInstruction custom: return phase == "update" && !custom.keepWaiting;
 			default: return phase == "update" && frame > co.yieldFrame;
 			}
 		}
@@ -170,15 +173,13 @@ namespace UnityEngine {
 		}
 
 		// ---- invoke ----
-		internal static void Invoke (MonoBehaviour owner, string method, float time, float repeat) { invokes.Add ((owner, method, Time.time + time, repeat)); }
+		internal static void Invoke (MonoBehaviour owner, string method, float time) { invokes.Add ((owner, method, Time.time + time)); }
 		internal static void CancelInvoke (MonoBehaviour owner, string method) { invokes.RemoveAll (i => i.owner == (object)owner && (method == null || i.method == method)); }
-		internal static bool IsInvoking (MonoBehaviour owner, string method) { return invokes.Any (i => i.owner == (object)owner && i.method == method); }
 		static void RunInvokes () {
 			foreach (var inv in invokes.ToArray ()) {
 				if (inv.time > Time.time || !invokes.Contains (inv)) continue;
 				invokes.Remove (inv);
 				if (!inv.owner) continue;
-				if (inv.repeat > 0) invokes.Add ((inv.owner, inv.method, inv.time + inv.repeat, inv.repeat));
 				Call (inv.owner, inv.method, null);
 			}
 		}
@@ -187,7 +188,6 @@ namespace UnityEngine {
 		/// <summary>Runs one frame of dt seconds (real time; scaled by Time.timeScale).</summary>
 		public static void Step (float dt = 1f / 30f) {
 			frame++;
-			Time.unscaledDeltaTime = dt;
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			RunStarts ();
@@ -197,10 +197,8 @@ namespace UnityEngine {
 				fixedAccumulator -= Time.fixedDeltaTime;
 				var keep = Time.deltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				Time.fixedTime += Time.fixedDeltaTime;
 				Broadcast ("FixedUpdate");
 				Physics.Simulate ();
-				ResumeCoroutines ("fixed");
 				Time.deltaTime = keep;
 			}
 			Time.time = frameTime + Time.deltaTime;

@@ -67,7 +67,6 @@ namespace UnityEngine {
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize () { this = normalized; }
 
 		public static float Distance (Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot (Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -80,11 +79,6 @@ namespace UnityEngine {
 			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			if (denominator < 1e-15f) return 0;
 			return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1, 1)) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 Project (Vector3 vector, Vector3 onNormal) {
-			float sqr = onNormal.sqrMagnitude;
-			return sqr < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / sqr);
 		}
 
 		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDistanceDelta) {
@@ -219,8 +213,6 @@ namespace UnityEngine {
 			return Normalized(new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t, a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
 		static Quaternion SlerpUnclamped (Quaternion a, Quaternion b, float t) {
 			float dot = Dot(a, b);
 			if (dot < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); dot = -dot; }
@@ -289,14 +281,6 @@ namespace UnityEngine {
 		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
 		public static Matrix4x4 Scale (Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1 };
 
-		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s) {
-			Vector3 r = q * new Vector3(s.x, 0, 0), u = q * new Vector3(0, s.y, 0), f = q * new Vector3(0, 0, s.z);
-			return new Matrix4x4 {
-				m00 = r.x, m10 = r.y, m20 = r.z, m01 = u.x, m11 = u.y, m21 = u.z,
-				m02 = f.x, m12 = f.y, m22 = f.z, m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1
-			};
-		}
-
 		public static Matrix4x4 operator * (Matrix4x4 a, Matrix4x4 b) {
 			Matrix4x4 result = new Matrix4x4();
 			for (int row = 0; row < 4; row++)
@@ -307,23 +291,11 @@ namespace UnityEngine {
 				}
 			return result;
 		}
-
-		public Vector3 MultiplyPoint (Vector3 p) {
-			float w = 1 / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
-			return MultiplyPoint3x4(p) * w;
-		}
-
-		public Vector3 MultiplyPoint3x4 (Vector3 p) => MultiplyVector(p) + new Vector3(m03, m13, m23);
-		public Vector3 MultiplyVector (Vector3 v) => new Vector3(
-			m00 * v.x + m01 * v.y + m02 * v.z,
-			m10 * v.x + m11 * v.y + m12 * v.z,
-			m20 * v.x + m21 * v.y + m22 * v.z);
 	}
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
@@ -341,34 +313,20 @@ namespace UnityEngine {
 		public static float Clamp01 (float value) => Clamp(value, 0, 1);
 
 		public static float Lerp (float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped (float a, float b, float t) => a + (b - a) * t;
-		public static float LerpAngle (float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
 		public static float InverseLerp (float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0;
 		public static float MoveTowards (float current, float target, float maxDelta) => Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 
 		public static float Sin (float f) => (float)Math.Sin(f);
 		public static float Cos (float f) => (float)Math.Cos(f);
-		public static float Tan (float f) => (float)Math.Tan(f);
-		public static float Asin (float f) => (float)Math.Asin(f);
 		public static float Acos (float f) => (float)Math.Acos(f);
-		public static float Atan (float f) => (float)Math.Atan(f);
 		public static float Atan2 (float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt (float f) => (float)Math.Sqrt(f);
-		public static float Pow (float f, float p) => (float)Math.Pow(f, p);
-		public static float Exp (float power) => (float)Math.Exp(power);
 		public static float Log (float f) => (float)Math.Log(f);
 		public static float Floor (float f) => (float)Math.Floor(f);
-		public static float Ceil (float f) => (float)Math.Ceiling(f);
 		public static float Round (float f) => (float)Math.Round(f);
-		public static int FloorToInt (float f) => (int)Math.Floor(f);
-		public static int CeilToInt (float f) => (int)Math.Ceiling(f);
-		public static int RoundToInt (float f) => (int)Math.Round(f);
 		public static float Sign (float f) => f >= 0 ? 1 : -1;
 
 		public static float Repeat (float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-		public static float PingPong (float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-		public static float DeltaAngle (float current, float target) { float delta = Repeat(target - current, 360); return delta > 180 ? delta - 360 : delta; }
-		public static bool Approximately (float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
 
 		public static float SmoothDamp (float current, float target, ref float currentVelocity, float smoothTime) =>
 			SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
@@ -407,10 +365,7 @@ namespace UnityEngine {
 		public static Color black => new Color(0, 0, 0);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
 		public static Color cyan => new Color(0, 1, 1);
-		public static Color magenta => new Color(1, 0, 1);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color grey => gray;
-		public static Color clear => new Color(0, 0, 0, 0);
 
 		public static Color Lerp (Color a, Color b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
@@ -448,30 +403,10 @@ namespace UnityEngine {
 	public static class Random {
 		static System.Random generator = new System.Random();
 
-		public static void InitState (int seed) { generator = new System.Random(seed); }
-
 		// 0..1, both ends included.
 		public static float value => (float)(generator.Next() / (double)(int.MaxValue - 1));
 		public static float Range (float min, float max) => min + (max - min) * value;
 		public static int Range (int min, int max) => max > min ? generator.Next(min, max) : min;
-
-		public static Vector3 insideUnitSphere {
-			get {
-				while (true) {
-					Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-					if (p.sqrMagnitude <= 1) return p;
-				}
-			}
-		}
-
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					Vector2 p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (p.sqrMagnitude <= 1) return p;
-				}
-			}
-		}
 	}
 
 	[Serializable]
@@ -495,7 +430,6 @@ namespace UnityEngine {
 
 		public bool Contains (Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		public bool Contains (Vector3 point) => Contains(new Vector2(point.x, point.y));
-		public bool Overlaps (Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
 
 		public override string ToString () => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 	}
@@ -504,21 +438,8 @@ namespace UnityEngine {
 	public struct LayerMask {
 		public int value;
 
-		// Layer names; the engine's built-in ones, and more may be set by index.
-		public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI",
-			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
-
 		public static implicit operator int (LayerMask mask) => mask.value;
 		public static implicit operator LayerMask (int intVal) => new LayerMask { value = intVal };
-
-		public static string LayerToName (int layer) => layer >= 0 && layer < 32 ? layerNames[layer] : "";
-		public static int NameToLayer (string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layerNames, layerName);
-
-		public static int GetMask (params string[] layerNames) {
-			int mask = 0;
-			foreach (string name in layerNames) { int layer = NameToLayer(name); if (layer >= 0) mask |= 1 << layer; }
-			return mask;
-		}
 	}
 
 	[Serializable]
@@ -549,8 +470,6 @@ namespace UnityEngine {
 			get { return (GradientAlphaKey[])alphas.Clone(); }
 			set { alphas = (GradientAlphaKey[])value.Clone(); Array.Sort(alphas, (p, q) => p.time.CompareTo(q.time)); }
 		}
-
-		public void SetKeys (GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 
 		// Colour and alpha are each blended linearly between the two keys around time.
 		public Color Evaluate (float time) {

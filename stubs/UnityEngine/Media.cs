@@ -27,14 +27,12 @@ namespace UnityEngine {
 		public Color GetColor (string name) { return properties.ContainsKey (name) ? Get<Color> (name) : Color.white; }
 		public void SetFloat (string name, float value) { properties [name] = value; }
 		public float GetFloat (string name) { return Get<float> (name); }
-		public void SetInt (string name, int value) { properties [name] = value; }
 		public void SetTexture (string name, Texture value) { properties [name] = value; }
 		public Texture GetTexture (string name) { return Get<Texture> (name); }
 		public void SetTextureOffset (string name, Vector2 value) { properties [name + "_ST"] = value; }
 		public Vector2 GetTextureOffset (string name) { return Get<Vector2> (name + "_ST"); }
 		public void EnableKeyword (string keyword) { properties ["#" + keyword] = true; }
 		public void DisableKeyword (string keyword) { properties.Remove ("#" + keyword); }
-		public bool IsKeywordEnabled (string keyword) { return properties.ContainsKey ("#" + keyword); }
 		public void CopyPropertiesFromMaterial (Material source) {
 			if (source == this) return;
 			properties.Clear ();
@@ -54,32 +52,16 @@ namespace UnityEngine {
 			set { shared = value ?? new Material[0]; instances = shared; }
 		}
 		public Material material { get { return materials.FirstOrDefault (); } set { materials = new [] { value }; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
 
 	public class Texture : Object {
 		public int width { get; protected set; }
 		public int height { get; protected set; }
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture2D : Texture {
-		Color[] pixels;
-		public Texture2D (int width, int height) { this.width = width; this.height = height; pixels = Enumerable.Repeat (Color.clear, width * height).ToArray (); }
-		public Texture2D (int width, int height, TextureFormat format, bool mipmap) : this (width, height) { }
-		public Color GetPixel (int x, int y) { return pixels [Mathf.Clamp (y, 0, height - 1) * width + Mathf.Clamp (x, 0, width - 1)]; }
-		public void SetPixel (int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels [y * width + x] = color; }
-		public Color[] GetPixels () { return (Color[])pixels.Clone (); }
-		public void SetPixels (Color[] colors) { pixels = (Color[])colors.Clone (); }
-		public void Apply () { }
-		public bool Resize (int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
+		public Texture2D (int width, int height) { this.width = width; this.height = height; }
 		/// <summary>A valid PNG of the texture's size, blank (there is no renderer).</summary>
 		public byte[] EncodeToPNG () { return Png.Blank (width, height); }
 	}
@@ -114,28 +96,20 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Sprite : Object {
-		public Texture2D texture;
-		public Rect rect;
-		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
-	}
+	public class Sprite : Object { }
 
 	public enum LightType { Spot, Directional, Point }
 	public class Light : Behaviour {
-		public float intensity = 1, range = 10;
+		public float intensity = 1;
 		public Color color = Color.white;
 		public LightType type = LightType.Point;
 	}
 
 	public class Camera : Behaviour {
 		public static Camera main { get { return Object.FindObjectsOfType<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera")); } }
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
-		public bool orthographic;
-		public int cullingMask = -1;
 		[SerializeField] float[] cullDistances = new float[32];
 		// A copy each way, as the engine gives it: changes count only once assigned back.
 		public float[] layerCullDistances { get { return (float[])cullDistances.Clone (); } set { cullDistances = (float[])value.Clone (); } }
-		public bool layerCullSpherical;
 		public Matrix4x4 projectionMatrix = Matrix4x4.identity, worldToCameraMatrix = Matrix4x4.identity;
 		public void ResetProjectionMatrix () { projectionMatrix = Matrix4x4.identity; }
 		public void ResetWorldToCameraMatrix () { worldToCameraMatrix = Matrix4x4.identity; }
@@ -146,23 +120,17 @@ namespace UnityEngine {
 	}
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public bool loop, playOnAwake = true, mute;
-		public float volume = 1, pitch = 1;
+		public bool loop, playOnAwake = true;
 		bool playing;
 		float endTime;
 		/// <summary>Playing until stopped, or until a non-looping clip's length has passed.</summary>
 		public bool isPlaying { get { return playing && (loop || clip == null || clip.length <= 0 || Time.time < endTime); } }
 		public void Play () { playing = true; endTime = Time.time + (clip ? clip.length : 0); }
 		public void Stop () { playing = false; }
-		public void Pause () { playing = false; }
-		public void PlayOneShot (AudioClip oneShot, float volumeScale = 1) { LastOneShot = oneShot; }
-		/// <summary>Readable back: the clip last played with PlayOneShot.</summary>
-		public AudioClip LastOneShot { get; private set; }
 	}
 
 	public class Animator : Behaviour {
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object> ();
-		public float speed = 1;
 		public void SetInteger (string name, int value) { parameters [name] = value; }
 		public int GetInteger (string name) { return parameters.TryGetValue (name, out var v) && v is int i ? i : 0; }
 		public void SetFloat (string name, float value) { parameters [name] = value; }
@@ -179,7 +147,6 @@ namespace UnityEngine {
 			names [hash] = name;
 			return hash;
 		}
-		public void ResetTrigger (string name) { parameters.Remove (name); }
 		/// <summary>Readable back: whether a trigger was set and not reset.</summary>
 		public bool IsTriggerSet (string name) { return GetBool (name); }
 	}

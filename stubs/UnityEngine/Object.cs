@@ -13,9 +13,7 @@ namespace UnityEngine {
 		internal bool destroyed;
 		string objectName = "";
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID () { return id; }
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 		public override bool Equals (object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode () { return id; }
@@ -56,7 +54,6 @@ namespace UnityEngine {
 		}
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object {
@@ -82,15 +79,12 @@ namespace UnityEngine {
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		internal bool InScene { get { return !isAsset && !destroyed; } }
-		public UnityEngine.SceneManagement.Scene scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene (); } }
 
 		public void SetActive (bool value) {
 			if (activeSelfValue == value) return;
 			bool was = activeInHierarchy;
 			activeSelfValue = value;
-			if (!InScene) return;
-			if (!was && activeInHierarchy) Host.Activate (this);
-			else if (was && !activeInHierarchy) Host.Deactivate (this);
+			Host.ActiveChanged (this, was);
 		}
 
 		internal void Attach (Component c) { c.gameObjectValue = this; components.Add (c); }
@@ -128,12 +122,6 @@ namespace UnityEngine {
 				if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponent<T> (); if (c != null) return c; }
 			return default (T);
 		}
-		public T[] GetComponentsInParent<T> (bool includeInactive = false) {
-			var list = new List<T> ();
-			for (var t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange (t.gameObject.GetComponents<T> ());
-			return list.ToArray ();
-		}
 
 		public bool CompareTag (string tag) { return this.tag == tag; }
 
@@ -147,9 +135,7 @@ namespace UnityEngine {
 		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
 
 		public static GameObject Find (string name) { return Host.Objects.FirstOrDefault (g => g.name == name && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag (string tag) { return FindGameObjectsWithTag (tag).FirstOrDefault (); }
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
-		public static GameObject[] FindGameObjectsWithTag (string tag) { return Host.Objects.Where (g => g.tag == tag && g.activeInHierarchy).ToArray (); }
+		public static GameObject FindGameObjectWithTag (string tag) { return Host.Objects.FirstOrDefault (g => g.tag == tag && g.activeInHierarchy); }
 	}
 
 	// Marks the UI components whose game object gets a RectTransform.
@@ -167,7 +153,6 @@ namespace UnityEngine {
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return gameObject.GetComponentInParent<T> (); }
-		public T[] GetComponentsInParent<T> (bool includeInactive = false) { return gameObject.GetComponentsInParent<T> (includeInactive); }
 		public bool CompareTag (string tag) { return gameObject.CompareTag (tag); }
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage (methodName, value, options); }
 	}
@@ -189,7 +174,6 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Behaviour {
-		public bool useGUILayout = true;
 		public Coroutine StartCoroutine (IEnumerator routine) { return Host.StartCoroutine (this, routine, null); }
 		public Coroutine StartCoroutine (string methodName, object value = null) {
 			var m = Host.FindMethod (GetType (), methodName);
@@ -200,11 +184,9 @@ namespace UnityEngine {
 		public void StopCoroutine (Coroutine routine) { Host.StopCoroutines (this, c => c == routine); }
 		public void StopCoroutine (string methodName) { Host.StopCoroutines (this, c => c.methodName == methodName); }
 		public void StopAllCoroutines () { Host.StopCoroutines (this, c => true); }
-		public void Invoke (string methodName, float time) { Host.Invoke (this, methodName, time, -1); }
-		public void InvokeRepeating (string methodName, float time, float repeatRate) { Host.Invoke (this, methodName, time, repeatRate); }
+		public void Invoke (string methodName, float time) { Host.Invoke (this, methodName, time); }
 		public void CancelInvoke () { Host.CancelInvoke (this, null); }
 		public void CancelInvoke (string methodName) { Host.CancelInvoke (this, methodName); }
-		public bool IsInvoking (string methodName) { return Host.IsInvoking (this, methodName); }
 		public static void print (object message) { Debug.Log (message); }
 	}
 
@@ -220,15 +202,8 @@ namespace UnityEngine {
 	}
 
 	public class YieldInstruction { }
-	public class CustomYieldInstruction : IEnumerator {
-		public virtual bool keepWaiting { get { return false; } }
-		public object Current { get { return null; } }
-		public bool MoveNext () { return keepWaiting; }
-		public void Reset () { }
-	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds (float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
@@ -251,14 +226,6 @@ namespace UnityEngine {
 	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }
 	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute (string header) { } }
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute (float min, float max) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute (string tooltip) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute () { } public MultilineAttribute (int lines) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute () { } public TextAreaAttribute (int minLines, int maxLines) { } }
 	[AttributeUsage (AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage (AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-	[AttributeUsage (AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu (string itemName) { } }
 }

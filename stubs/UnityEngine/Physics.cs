@@ -14,24 +14,15 @@ namespace UnityEngine {
 	}
 	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
 	public class BoxCollider : Collider { public Vector3 center; public Vector3 size = Vector3.one; }
-	public class MeshCollider : Collider { }
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public class Rigidbody : Component {
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool isKinematic, useGravity = true, freezeRotation;
-		public Vector3 centerOfMass;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void AddForce (Vector3 force, ForceMode mode = ForceMode.Force) {
-			velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Impulse ? force / mass : force * Time.fixedDeltaTime / (mode == ForceMode.Acceleration ? 1 : mass);
-		}
+		public float mass = 1;
+		public bool freezeRotation;
 	}
 
 	public static class Physics {
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
-		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
 
 		internal static void Clear () { touching.Clear (); }
 
@@ -40,7 +31,7 @@ namespace UnityEngine {
 			foreach (var go in Host.Objects.ToArray ())
 				if (go.activeInHierarchy)
 					foreach (var rb in go.components.OfType<Rigidbody> ())
-						if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
+						if (rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
 			var colliders = Host.Objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components.OfType<Collider> ()).Where (c => c.Live).ToList ();
 			var bodies = colliders.Select (c => c.attachedRigidbody).ToList ();
 			var bounds = colliders.Select (c => c is BoxCollider box ? WorldBounds (box) : new Bounds (c.Center, Vector3.one * 2 * c.Radius)).ToList ();

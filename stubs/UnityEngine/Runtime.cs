@@ -11,15 +11,14 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine {
 	public static class Time {
-		public static float deltaTime, unscaledDeltaTime, time, fixedTime, realtimeSinceStartup, timeSinceLevelLoad;
+		public static float deltaTime, time, realtimeSinceStartup, timeSinceLevelLoad;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
-		internal static void ResetClock () { deltaTime = unscaledDeltaTime = time = fixedTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; }
+		internal static void ResetClock () { deltaTime = time = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch {
-		public int fingerId, tapCount;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}
@@ -31,15 +30,11 @@ namespace UnityEngine {
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode> (), down = new HashSet<KeyCode> (), up = new HashSet<KeyCode> ();
 		static Touch[] touchList = new Touch[0];
 		public static Vector3 mousePosition;
-		public static Vector3 acceleration;
-		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
-		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
 		public static bool GetMouseButton (int button) { return held.Contains (KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown (int button) { return down.Contains (KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp (int button) { return up.Contains (KeyCode.Mouse0 + button); }
 		public static int touchCount { get { return touchList.Length; } }
-		public static Touch[] touches { get { return touchList; } }
 		public static Touch GetTouch (int index) { return touchList [index]; }
 
 		/// <summary>Host: presses (true) or releases (false) a key or mouse button for the next frame.</summary>
@@ -80,7 +75,6 @@ namespace UnityEngine {
 		public static float GetFloat (string key, float defaultValue = 0) { var v = Get (key); return v != null && v [0] == 'f' ? float.Parse (v.Substring (1), System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
 		public static string GetString (string key, string defaultValue = "") { var v = Get (key); return v != null && v [0] == 's' ? v.Substring (1) : defaultValue; }
 		public static bool HasKey (string key) { return Values.ContainsKey (key); }
-		public static void DeleteKey (string key) { Values.Remove (key); Save (); }
 		public static void DeleteAll () { Values.Clear (); Save (); }
 		public static void Save () {
 			Directory.CreateDirectory (Path.GetDirectoryName (Path.GetFullPath (FilePath)));
@@ -94,17 +88,11 @@ namespace UnityEngine {
 		public static void Register (string path, Object asset) { assets [path] = asset; }
 		public static Object Load (string path) { return assets.TryGetValue (path, out var a) ? a : null; }
 		public static T Load<T> (string path) where T : Object { return Load (path) as T; }
-		public static Object Load (string path, Type type) { var a = Load (path); return type.IsInstanceOfType (a) ? a : null; }
 	}
-
-	public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, LinuxPlayer }
 
 	public static class Application {
 		public static string productName = "Car Game", bundleIdentifier = "com.example.cargame", version = "1.0";
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-		public static bool isPlaying = true, isEditor;
 		public static string persistentDataPath = Environment.GetEnvironmentVariable ("UNITY_DATA_PATH") ?? Path.Combine (Path.GetTempPath (), "cargame");
-		public static string dataPath { get { return persistentDataPath; } }
 		/// <summary>Host-readable: the last URL opened and whether the game asked to quit.</summary>
 		public static string LastOpenedUrl { get; private set; }
 		public static bool QuitRequested { get; private set; }
@@ -112,8 +100,6 @@ namespace UnityEngine {
 		public static void Quit () { QuitRequested = true; }
 		public static void LoadLevel (string name) { SceneManagement.SceneManager.LoadScene (name); }
 		public static void LoadLevel (int index) { SceneManagement.SceneManager.LoadScene (index); }
-		public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene ().buildIndex; } }
-		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene ().name; } }
 		/// <summary>Writes a blank PNG image: there is no renderer.</summary>
 		public static void CaptureScreenshot (string filename) {
 			var path = Path.IsPathRooted (filename) ? filename : Path.Combine (persistentDataPath, filename);
@@ -126,20 +112,16 @@ namespace UnityEngine {
 	public static class Debug {
 		public static bool Quiet = Environment.GetEnvironmentVariable ("UNITY_QUIET_LOG") == "1";
 		public static void Log (object message) { if (!Quiet) Console.WriteLine (message); }
-		public static void Log (object message, Object context) { Log (message); }
 		public static void LogFormat (string format, params object[] args) { Log (string.Format (format, args)); }
-		public static void LogWarning (object message) { Log ("Warning: " + message); }
 		public static void LogError (object message) { Console.Error.WriteLine ("Error: " + message); }
-		public static void LogErrorFormat (string format, params object[] args) { LogError (string.Format (format, args)); }
 		public static void LogException (Exception e) { Console.Error.WriteLine (e); }
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public enum CopyTextureSupport { None = 0, Basic = 1 }
 	public static class SystemInfo {
 		public static GraphicsDeviceType graphicsDeviceType = GraphicsDeviceType.Null;
-		public static string graphicsDeviceVersion = "none", graphicsDeviceVendor = "none", deviceUniqueIdentifier = "host";
+		public static string graphicsDeviceVersion = "none", graphicsDeviceVendor = "none";
 		public static bool supportsRenderTextures, graphicsMultiThreaded, supportsShadows, supportsInstancing;
 		public static int graphicsShaderLevel, supportedRenderTargetCount = 1;
 		public static CopyTextureSupport copyTextureSupport;
@@ -147,13 +129,10 @@ namespace UnityEngine {
 
 	public static class Screen {
 		public static int width = 1280, height = 720;
-		public static float dpi = 160;
 	}
 
-	public static class AudioListener { public static bool pause; public static float volume = 1; }
+	public static class AudioListener { public static bool pause; }
 	public static class GL { public static bool invertCulling; }
-
-	public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } public float progress { get { return isDone ? 1 : 0; } } }
 
 	/// <summary>A real request; error is set when it fails.</summary>
 	public class WWW : IDisposable {

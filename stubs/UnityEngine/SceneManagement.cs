@@ -9,15 +9,11 @@ namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool IsValid () { return buildIndex >= 0; }
 	}
-	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager {
 		static readonly List<(string name, Action build)> scenes = new List<(string, Action)> ();
 		static int active = -1, pending = -1;
-		public static int sceneCountInBuildSettings { get { return scenes.Count; } }
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		/// <summary>Host: registers a scene's builder; its build index is the order of registration.</summary>
 		public static void Register (string name, Action build) {
@@ -26,12 +22,12 @@ namespace UnityEngine.SceneManagement {
 		}
 
 		public static Scene GetActiveScene () { return active < 0 ? new Scene { name = "", buildIndex = -1 } : new Scene { name = scenes [active].name, buildIndex = active }; }
-		public static void LoadScene (string name, LoadSceneMode mode = LoadSceneMode.Single) {
+		public static void LoadScene (string name) {
 			int index = scenes.FindIndex (s => s.name == name);
 			if (index < 0) Debug.LogError ("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
 			else pending = index;
 		}
-		public static void LoadScene (int buildIndex, LoadSceneMode mode = LoadSceneMode.Single) {
+		public static void LoadScene (int buildIndex) {
 			if (buildIndex < 0 || buildIndex >= scenes.Count) Debug.LogError ("Cannot load scene: invalid build index " + buildIndex);
 			else pending = buildIndex;
 		}
@@ -44,7 +40,6 @@ namespace UnityEngine.SceneManagement {
 				if (go && go.transform.parent == null && !go.keepOnLoad) Object.DestroyImmediate (go);
 			Time.timeSinceLevelLoad = 0;
 			Host.Build (scenes [active].build);
-			sceneLoaded?.Invoke (GetActiveScene (), LoadSceneMode.Single);
 		}
 		internal static void ResetState () { active = pending = -1; }
 	}

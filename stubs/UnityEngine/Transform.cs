@@ -38,14 +38,6 @@ namespace UnityEngine {
 			var local = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
-		public void Translate (Vector3 translation) { position += rotation * translation; }
-		public void Rotate (Vector3 eulers) { localRotation = localRotation * Quaternion.Euler (eulers); }
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
-		public void LookAt (Transform target) { LookAt (target.position); }
-		public void LookAt (Vector3 worldPosition) { if (worldPosition != position) rotation = Quaternion.LookRotation (worldPosition - position); }
-		public void SetPositionAndRotation (Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 
 		public void SetParent (Transform p) { SetParent (p, true); }
 		public void SetParent (Transform p, bool worldPositionStays) {
@@ -65,9 +57,7 @@ namespace UnityEngine {
 				var ps = p == null ? Vector3.one : p.lossyScale;
 				localScale = new Vector3 (ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
 			}
-			if (!gameObject.InScene || Host.Deferring) return;
-			if (!wasActive && gameObject.activeInHierarchy) Host.Activate (gameObject);
-			else if (wasActive && !gameObject.activeInHierarchy) Host.Deactivate (gameObject);
+			Host.ActiveChanged (gameObject, wasActive);
 		}
 
 		public Transform Find (string n) {
@@ -79,7 +69,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public bool IsChildOf (Transform p) { for (var t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
 		public int GetSiblingIndex () { return parentValue == null ? 0 : parentValue.children.IndexOf (this); }
 		public void SetSiblingIndex (int index) {
 			if (parentValue == null) return;
@@ -87,7 +76,6 @@ namespace UnityEngine {
 			parentValue.children.Insert (Mathf.Clamp (index, 0, parentValue.children.Count), this);
 		}
 		public void SetAsLastSibling () { SetSiblingIndex (int.MaxValue); }
-		public void SetAsFirstSibling () { SetSiblingIndex (0); }
 
 		// UI components turn the Transform into a RectTransform, keeping its place in the hierarchy.
 		internal void MakeRect () {
@@ -102,12 +90,8 @@ namespace UnityEngine {
 	}
 
 	public class RectTransform : Transform {
-		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f), anchorMax = new Vector2 (0.5f, 0.5f);
 		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2 (100, 100);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3 (value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect (-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-		public enum Axis { Horizontal, Vertical }
-		public void SetSizeWithCurrentAnchors (Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
 	}
 }

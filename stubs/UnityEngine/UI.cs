@@ -10,31 +10,15 @@ namespace UnityEngine.Events {
 	public delegate void UnityAction ();
 	public delegate void UnityAction<T0> (T0 arg0);
 
-	[Serializable]
-	public class PersistentCall {
-		public Object target;
-		public string methodName;
-	}
-
-	/// <summary>Runtime listeners (AddListener) and persistent ones (wired as the inspector does,
-	/// copied by Instantiate with their targets pointing at the clones).</summary>
+	/// <summary>Listeners added at run time; like the engine's, Instantiate does not copy them.</summary>
 	[Serializable]
 	public abstract class UnityEventBase {
-		public List<PersistentCall> persistentCalls = new List<PersistentCall> ();
-		[NonSerialized] protected List<Delegate> listeners = new List<Delegate> ();
-		protected void Add (Delegate d) { (listeners ?? (listeners = new List<Delegate> ())).Add (d); }
-		protected void Remove (Delegate d) { listeners?.Remove (d); }
-		public void RemoveAllListeners () { listeners?.Clear (); }
-		public int GetPersistentEventCount () { return persistentCalls.Count; }
-		/// <summary>Wires a method of a scene object or asset, as the inspector does.</summary>
-		public void AddPersistentListener (Object target, string methodName) { persistentCalls.Add (new PersistentCall { target = target, methodName = methodName }); }
+		[NonSerialized] readonly List<Delegate> listeners = new List<Delegate> ();
+		protected void Add (Delegate d) { listeners.Add (d); }
+		protected void Remove (Delegate d) { listeners.Remove (d); }
+		public void RemoveAllListeners () { listeners.Clear (); }
 		protected void InvokeAll (object[] args) {
-			foreach (var call in persistentCalls.ToArray ())
-				if (call.target) {
-					var m = Host.FindMethod (call.target.GetType (), call.methodName);
-					m.Invoke (call.target, m.GetParameters ().Length == 0 ? null : args);
-				}
-			if (listeners != null) foreach (var d in listeners.ToArray ()) d.DynamicInvoke (args);
+			foreach (var d in listeners.ToArray ()) d.DynamicInvoke (args);
 		}
 	}
 
@@ -55,24 +39,20 @@ namespace UnityEngine.Events {
 
 namespace UnityEngine {
 	public class Canvas : Behaviour, IRequiresRect {
-		public int sortingOrder;
 		public float scaleFactor = 1;
-		public Camera worldCamera;
 	}
 	public class CanvasGroup : Component {
 		public float alpha = 1;
-		public bool interactable = true, blocksRaycasts = true;
 	}
 }
 
 namespace UnityEngine.EventSystems {
 	public class UIBehaviour : MonoBehaviour { }
-	public class EventSystem : UIBehaviour { public static EventSystem current; }
 }
 
 namespace UnityEngine.UI {
 	public struct UIVertex {
-		public Vector3 position, normal;
+		public Vector3 position;
 		public Color32 color;
 		public Vector2 uv0;
 	}
@@ -86,14 +66,8 @@ namespace UnityEngine.UI {
 
 	public class Graphic : EventSystems.UIBehaviour, IRequiresRect {
 		public Color color = Color.white;
-		public Material material;
-		public bool raycastTarget = true;
 		internal VertexHelper mesh = new VertexHelper ();
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas> (); } }
-		public void SetVerticesDirty () { }
-		public void SetAllDirty () { }
-		public virtual void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
 		/// <summary>The canvas rebuild, run by the host each frame.</summary>
 		internal void Rebuild () { mesh.Clear (); OnPopulateMesh (mesh); }
 		protected virtual void OnPopulateMesh (VertexHelper vh) {
@@ -107,13 +81,9 @@ namespace UnityEngine.UI {
 
 	public class Text : MaskableGraphic {
 		public string text = "";
-		public int fontSize = 14;
 	}
 	public class Image : MaskableGraphic {
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Type type;
-		public float fillAmount = 1;
 		public bool preserveAspect;
 	}
 	public class RawImage : MaskableGraphic {
@@ -140,7 +110,6 @@ namespace UnityEngine.UI {
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		string textValue = "";
 		public int characterLimit;
-		public Text textComponent;
 		public OnChangeEvent onValueChanged = new OnChangeEvent ();
 		public SubmitEvent onEndEdit = new SubmitEvent ();
 		public string text {
@@ -150,7 +119,6 @@ namespace UnityEngine.UI {
 				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring (0, characterLimit);
 				if (v == textValue) return;
 				textValue = v;
-				if (textComponent) textComponent.text = v;
 				onValueChanged.Invoke (v);
 			}
 		}
@@ -162,12 +130,11 @@ namespace UnityEngine.UI {
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 		float sliderValue;
 		public float minValue, maxValue = 1;
-		public bool wholeNumbers;
 		public SliderEvent onValueChanged = new SliderEvent ();
 		public float value {
 			get { return sliderValue; }
 			set {
-				var v = Mathf.Clamp (wholeNumbers ? Mathf.Round (value) : value, minValue, maxValue);
+				var v = Mathf.Clamp (value, minValue, maxValue);
 				if (v == sliderValue) return;
 				sliderValue = v;
 				onValueChanged.Invoke (v);
