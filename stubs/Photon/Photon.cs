@@ -121,7 +121,6 @@ public class PhotonStream {
 	readonly List<object> data;
 	int readIndex;
 	public bool isWriting { get; private set; }
-	public bool isReading { get { return !isWriting; } }
 
 	public PhotonStream(bool write, object[] incomingData) {
 		isWriting = write;
@@ -165,7 +164,7 @@ public static class PhotonNetwork {
 	public static readonly PhotonPlayer player = new PhotonPlayer(true, -1, "");
 
 	static readonly List<Room> rooms = new List<Room>();
-	static readonly List<KeyValuePair<PhotonPlayer, GameObject>> instantiated = new List<KeyValuePair<PhotonPlayer, GameObject>>();
+	static readonly List<GameObject> instantiated = new List<GameObject>();
 	static List<Action> pending = new List<Action>();
 	static PhotonRunner runner;
 	static int lastViewNumber;
@@ -251,19 +250,6 @@ public static class PhotonNetwork {
 		return other;
 	}
 
-	// Host side: another client leaves its room. When that is the current room, its objects are
-	// destroyed and this client hears OnPhotonPlayerDisconnected on the next frame.
-	public static void RemoveRemotePlayer(PhotonPlayer other) {
-		Room left = other.room;
-		if (left == null) return;
-		RemoveFrom(left, other);
-		if (left != room) return;
-		foreach (KeyValuePair<PhotonPlayer, GameObject> made in instantiated.FindAll(pair => pair.Key == other))
-			if (made.Value != null) UnityEngine.Object.Destroy(made.Value);
-		instantiated.RemoveAll(pair => pair.Key == other);
-		Later(() => Send("OnPhotonPlayerDisconnected", other));
-	}
-
 	// Host side: another client in the current room instantiates a prefab; this client gets a copy
 	// whose PhotonViews are not its own, and OnPhotonInstantiate with that client as the sender.
 	public static GameObject InstantiateRemote(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null) {
@@ -300,7 +286,7 @@ public static class PhotonNetwork {
 			view.owner = owner;
 			view.instantiationData = data;
 		}
-		instantiated.Add(new KeyValuePair<PhotonPlayer, GameObject>(owner, made));
+		instantiated.Add(made);
 		PhotonMessageInfo info = new PhotonMessageInfo(owner, made.GetComponent<PhotonView>());
 		foreach (UnityEngine.MonoBehaviour behaviour in made.GetComponents<UnityEngine.MonoBehaviour>())
 			Call(behaviour, "OnPhotonInstantiate", info);
@@ -318,18 +304,14 @@ public static class PhotonNetwork {
 
 	// Objects made through PhotonNetwork go with the room, as PUN cleans up on leaving.
 	static void LeaveCurrentRoom() {
-		foreach (KeyValuePair<PhotonPlayer, GameObject> made in instantiated)
-			if (made.Value != null) UnityEngine.Object.Destroy(made.Value);
+		foreach (GameObject made in instantiated)
+			if (made != null) UnityEngine.Object.Destroy(made);
 		instantiated.Clear();
-		RemoveFrom(room, player);
+		room.players.Remove(player);
+		if (room.players.Count == 0) rooms.Remove(room);
+		player.room = null;
 		player.ID = -1;
 		room = null;
-	}
-
-	static void RemoveFrom(Room left, PhotonPlayer leaving) {
-		left.players.Remove(leaving);
-		leaving.room = null;
-		if (left.players.Count == 0) rooms.Remove(left);
 	}
 
 	static void Drop(object[] failure) {
