@@ -137,17 +137,19 @@ namespace UnityEngine {
 		}
 		internal static void StopCoroutines (MonoBehaviour owner, Func<Coroutine, bool> which) {
 			foreach (var co in coroutines.ToArray ())
-				if (co.owner == (object)owner && which (co)) { co.done = true; coroutines.Remove (co); }
+				if (co.owner == (object)owner && which (co)) End (co);
 		}
+		static void End (Coroutine co) { co.done = true; coroutines.Remove (co); }
 		static void Advance (Coroutine co) {
 			while (!co.done) {
 				var top = co.stack.Peek ();
 				bool more;
-				try { more = top.MoveNext (); } catch (Exception e) { Debug.LogException (e); more = false; co.stack.Clear (); co.stack.Push (top); }
+				// An exception ends the whole coroutine, as in the engine.
+				try { more = top.MoveNext (); } catch (Exception e) { Debug.LogException (e); End (co); return; }
 				if (co.done) return;
 				if (!more) {
 					co.stack.Pop ();
-					if (co.stack.Count == 0) { co.done = true; coroutines.Remove (co); }
+					if (co.stack.Count == 0) End (co);
 					continue;
 				}
 				var y = top.Current;
