@@ -30,9 +30,6 @@ namespace UnityEngine {
 				foreach (var pair in map.ToArray ())
 					if (pair.Key is Component c && !(c is Transform)) CopyFields (c, pair.Value, map);
 				var t = clone.transform;
-				t.localPosition = sourceGo.transform.localPosition;
-				t.localRotation = sourceGo.transform.localRotation;
-				t.localScale = sourceGo.transform.localScale;
 				if (parent != null) t.SetParent (parent, position.HasValue);
 				if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
 			} finally {
@@ -53,6 +50,9 @@ namespace UnityEngine {
 				r.pivot = sr.pivot; r.sizeDelta = sr.sizeDelta;
 			}
 			map [source.transform] = go.transform;
+			go.transform.localPosition = source.transform.localPosition;
+			go.transform.localRotation = source.transform.localRotation;
+			go.transform.localScale = source.transform.localScale;
 			foreach (var c in source.components.Skip (1)) {
 				var copy = (Component)Activator.CreateInstance (c.GetType (), true);
 				go.Attach (copy);
@@ -63,9 +63,6 @@ namespace UnityEngine {
 				var childCopy = CloneTree (child.gameObject, map);
 				childCopy.transform.parentValue = go.transform;
 				go.transform.children.Add (childCopy.transform);
-				childCopy.transform.localPosition = child.localPosition;
-				childCopy.transform.localRotation = child.localRotation;
-				childCopy.transform.localScale = child.localScale;
 			}
 			return go;
 		}
