@@ -92,9 +92,9 @@ namespace UnityEngine {
 				}
 		}
 
-		internal static void CopyFields (object from, object to, Dictionary<object, object> map) {
+		internal static void CopyFields (object from, object to, Dictionary<object, object> map, int depth = 0) {
 			foreach (var f in SerializedFields (from.GetType ()))
-				f.SetValue (to, CopyValue (f.GetValue (from), map, 0));
+				f.SetValue (to, CopyValue (f.GetValue (from), map, depth));
 		}
 
 		static object CopyValue (object value, Dictionary<object, object> map, int depth) {
@@ -116,7 +116,7 @@ namespace UnityEngine {
 			if (type.IsValueType && type.Namespace == "UnityEngine") return value;
 			var result = type.GetConstructor (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance (type, true) : FormatterServices.GetUninitializedObject (type);
-			foreach (var f in SerializedFields (type)) f.SetValue (result, CopyValue (f.GetValue (value), map, depth + 1));
+			CopyFields (value, result, map, depth + 1);
 			return result;
 		}
 	}
