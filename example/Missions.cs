@@ -48,11 +48,7 @@ public static partial class Scenes {
 		wheelsEnd.gameObject.AddComponent<GasStationTrigger> ().place = wheels.endDialog.gameObject;
 		wheelsEnd.gameObject.AddComponent<MissionObject> ().owner = wheels;
 		wheels.endTriggerTransform = wheelsEnd.transform;
-		wheels.timerText = Make.Txt ("WheelsTimer", hud);
-		wheels.rewardText = Make.Txt ("WheelsReward", hud);
-		wheels.finishUI = Make.Add<RectTransform> ("WheelsDone", hud, false);
-		wheels.failUI = Make.Add<RectTransform> ("WheelsFailed", hud, false);
-		wheels.openTrunkHelp = new Sprite { name = "open the trunk" };
+		TrunkTexts (wheels, hud, out wheels.rewardText, out wheels.timerText, out wheels.finishUI, out wheels.failUI, out wheels.openTrunkHelp);
 
 		var freight = Mission<FreightMissionController> ("Freight", m, hud, new Vector3 (100, 0, 0));
 		freight.endTrigger = Finish ("FreightFinish", freight.transform, new Vector3 (100, 0, 200));

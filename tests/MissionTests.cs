@@ -176,7 +176,7 @@ public class MissionTests : GameTest {
 		Assert.True (Shown ("WheelsEndDialog"));
 		Do ("press WheelsEndOk");
 		Assert.Equal (money + 3000, Money);
-		Assert.True (Shown ("WheelsDone"));
+		Assert.True (Shown ("wheelsDone"));
 	}
 
 	[Fact]
