@@ -35,9 +35,14 @@ public static class Game {
 		Host.Run (2);
 	}
 
+	static Transform PlayerCar () {
+		var gc = UnityEngine.Object.FindObjectOfType<GameController3> ();
+		return gc ? gc.GetPlayerCar () : null;
+	}
 	static GameObject Find (string name) {
-		if (name == "car") { var gc = UnityEngine.Object.FindObjectOfType<GameController3> (); return gc && gc.GetPlayerCar () ? gc.GetPlayerCar ().gameObject : null; }
-		return GameObject.Find (name);
+		if (name != "car") return GameObject.Find (name);
+		var car = PlayerCar ();
+		return car ? car.gameObject : null;
 	}
 	static float Number (string s) { return float.Parse (s, CultureInfo.InvariantCulture); }
 
@@ -101,10 +106,10 @@ public static class Game {
 		var scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene ().name;
 		var texts = UnityEngine.Object.FindObjectsOfType<Text> ().Where (t => t.enabled && t.text.Length > 0).Select (t => t.name + ": " + t.text.Replace ("\n", " "));
 		var buttons = UnityEngine.Object.FindObjectsOfType<Button> ().Where (b => b.IsInteractable ()).Select (b => b.name);
-		var world = UnityEngine.Object.FindObjectsOfType<Collider> ().Where (c => c.enabled && c.name != "car").Select (c => c.name).Distinct ();
+		var world = UnityEngine.Object.FindObjectsOfType<Collider> ().Where (c => c.enabled).Select (c => c.name).Distinct ();
 		var s = "[" + scene + "]\n  texts: " + string.Join (" | ", texts) + "\n  buttons: " + string.Join (", ", buttons);
-		var gc = UnityEngine.Object.FindObjectOfType<GameController3> ();
-		if (gc && gc.GetPlayerCar ()) s += "\n  car at " + gc.GetPlayerCar ().position + ", fuel " + gc.GetPlayerCar ().GetComponent<Gasoline> ().gasoline.ToString ("0.0") + "; objects: " + string.Join (", ", world);
+		var car = PlayerCar ();
+		if (car) s += "\n  car at " + car.position + ", fuel " + car.GetComponent<Gasoline> ().gasoline.ToString ("0.0") + "; objects: " + string.Join (", ", world);
 		if (Application.LastOpenedUrl != null) s += "\n  last opened URL: " + Application.LastOpenedUrl;
 		return s;
 	}
