@@ -11,8 +11,8 @@ public static class AdColony {
 	static string currencyName;
 	static int currencyAmount;
 
-	// Set by Configure; zone of the last ad actually shown (video or V4VC).
-	public static string AppId, LastShownZone;
+	// Zone of the last ad actually shown (video or V4VC).
+	public static string LastShownZone;
 
 	// Test side: makes one plain video and/or one rewarded video (paying amount of currency) available
 	// in every configured zone. Each show consumes its ad.
@@ -24,7 +24,6 @@ public static class AdColony {
 	}
 
 	public static void Configure (string appVersion, string appId, params string[] zoneIds) {
-		AppId = appId;
 		zones = zoneIds ?? new string[0];
 	}
 
