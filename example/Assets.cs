@@ -112,7 +112,7 @@ public static class Assets {
 
 		var horn = Make.Add<Horn> ("Horn", root.transform);
 		horn.defaultHorn = new AudioClip { name = "horn", length = 1 };
-		var siren = Make.Add<Siren> ("Siren", root.transform);
+		var siren = Make.Add<Siren> ("CarSiren", root.transform);
 		siren.model = Make.Obj ("SirenModel", siren.transform);
 		foreach (var side in new [] { "SirenLeft", "SirenRight" }) {
 			var lamp = Make.Model (side, siren.model.transform, Color.blue).gameObject.AddComponent<Blinker> ();
@@ -131,7 +131,9 @@ public static class Assets {
 			var spawn = root.AddComponent<MultiplayerSpawnController> ();
 			spawn.profile = profile;
 			spawn.targetLayer = 9;
-			root.AddComponent<NetworkCar> ();
+			// The sport car's online model carries the newer network script.
+			if (id == "sport") root.AddComponent<NetworkCarV2> ();
+			else root.AddComponent<NetworkCar> ();
 		}
 		return root;
 	}

@@ -1,5 +1,5 @@
 // The garage: one car model at a time, coin and store unlocks, colours with their locks and
-// dialogs, the plate number and painting.
+// dialogs, the plate number and painting with a button per brush.
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -86,5 +86,13 @@ public static partial class Scenes {
 		Make.Btn ("ApplyPaint", g.paintCanvas.transform, g.OnApplyPainting);
 		Make.Btn ("CleanPaint", g.paintCanvas.transform, g.OnCleanPainting);
 		Make.Btn ("FinishPaint", g.paintCanvas.transform, g.OnFinishPainting);
+		foreach (var category in PaintSettings.Instance.categories)
+			foreach (var texture in category.brushes) {
+				var b = Make.Add<BrushButton> ("Brush_" + texture.name, g.paintCanvas.transform);
+				b.button = b.gameObject.AddComponent<Button> ();
+				b.image = b.gameObject.AddComponent<RawImage> ();
+				b.button.targetGraphic = b.image;
+				b.lockObject = Make.Obj ("Lock", b.transform);
+			}
 	}
 }

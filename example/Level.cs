@@ -12,6 +12,7 @@ public static partial class Scenes {
 		var gui = root.AddComponent<GuiController3> ();
 		gc.defaultGameType = type;
 		gc.enableGasoline = true;
+		gc.sirenClips = new [] { new AudioClip { name = "siren", length = 2 } };
 		gc.singlePlayerSpawnPoints = Make.Obj ("SpawnPoints").transform;
 		Make.Obj ("Spawn0", gc.singlePlayerSpawnPoints);
 		gc.multiplayerSpawnPoints = Make.Obj ("OnlineSpawnPoints").transform;
@@ -137,7 +138,7 @@ public static partial class Scenes {
 		map.objectTemplate = Host.Asset (() => Make.Add<Image> ("MapIcon").gameObject);
 		map.targetTransform = Make.Add<Image> ("MapTarget", map.minimapRect).rectTransform;
 		map.zoomFactorText = Make.Txt ("Zoom", map.transform);
-		map.gesture = Make.Add<RALNEDEX.GestureDetector> ("MapGestures", map.transform);
+		map.gesture = Make.Add<Canvas> ("MapGestures", map.transform).gameObject.AddComponent<RALNEDEX.GestureDetector> ();
 		map.gesture.touchOverlay = map.minimapRect;
 		map.bottomLeft = Point ("BottomLeft", map, -500, -500);
 		map.bottomRight = Point ("BottomRight", map, 500, -500);

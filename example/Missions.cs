@@ -43,7 +43,12 @@ public static partial class Scenes {
 		}
 		wheels.startDialog = Dialog ("WheelsStartDialog", hud, "Help: bring the wheels to the garage", "WheelsStartOk");
 		wheels.endDialog = Dialog ("WheelsEndDialog", hud, "Hand over the wheels?", "WheelsEndOk");
-		Make.Btn ("StartWheels", Owned (wheels, MissionObject.MissionObjectType.DISABLE_OWNED, "WheelsStartPoint", new Vector3 (80, 0, 0)), wheels.OnCarEnter);
+		// The start point: the car entering its zone shows an object whose events open and close the start dialog.
+		var wheelsStart = Make.Zone ("WheelsStart", Owned (wheels, MissionObject.MissionObjectType.DISABLE_OWNED, "WheelsStartPoint", new Vector3 (80, 0, 0)), Vector3.zero, new Vector3 (8, 5, 8));
+		var entered = Make.Add<ObjectEvents> ("WheelsStartEntered", wheelsStart.transform, false);
+		entered.onEnabled.AddListener (wheels.OnCarEnter);
+		entered.onDisabled.AddListener (wheels.OnCarExit);
+		wheelsStart.gameObject.AddComponent<GasStationTrigger> ().place = entered.gameObject;
 		var wheelsEnd = Make.Zone ("WheelsFinish", wheels.transform, new Vector3 (80, 0, 100), new Vector3 (8, 5, 8));
 		wheelsEnd.gameObject.AddComponent<GasStationTrigger> ().place = wheels.endDialog.gameObject;
 		wheelsEnd.gameObject.AddComponent<MissionObject> ().owner = wheels;
@@ -66,6 +71,7 @@ public static partial class Scenes {
 		girl.targetTransform = Make.Obj ("GirlTarget", girl.transform).transform;
 		girl.startTrigger = Make.Obj ("GirlStartTrigger", girl.transform);
 		girl.endTrigger = Make.Zone ("GirlFinish", girl.transform, Vector3.zero, new Vector3 (8, 5, 8)).gameObject;
+		girl.endTrigger.AddComponent<MissionObject> ().owner = girl;
 		var stop = girl.endTrigger.AddComponent<GirlFinishController> ();
 		stop.girl = girl;
 		stop.mask = 1 << CarLayer;
@@ -111,7 +117,7 @@ public static partial class Scenes {
 		var carried = target.gameObject.AddComponent<TransportableObject> ();
 		carried.mission = mission;
 		target.GetComponent<InteractiveObject> ().onInteract.AddListener (carried.OnInteract);
-		carried.onPickedUp.AddListener (() => target.gameObject.SetActive (false));
+		carried.onPickedUp.AddListener (() => target.Find (target.name + "Model").gameObject.SetActive (false));
 	}
 
 	/// <summary>The finish: a checkpoint zone under the mission, which it tells when the car arrives.</summary>

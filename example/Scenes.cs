@@ -76,6 +76,7 @@ public static partial class Scenes {
 	static void Ads () {
 		var ads = Make.Add<AdsManager> ("AdsManager");
 		ads.profileGooglePlayUrl = "https://play.example.com/store/apps/developer?id=example";
+		ads.googlePlayUrl = "https://play.example.com/store/apps/details?id=com.example.cargame";
 		ads.adcolonyAppId_GP = "app-example";
 		ads.adcolonyZone_GP = "zone-video";
 		ads.adcolonyZoneV4VC_GP = "zone-reward";

@@ -1,14 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Painting on the garage car: while it has a target, the player's press stamps the first unlocked
-/// brush of PaintSettings on the target's CarTuningController as a decal, and again each time the
-/// held press moves by spacing pixels.
+/// Painting on the garage car: while it has a target, the player's press stamps the chosen brush
+/// of PaintSettings (until one is chosen, the first unlocked one) on the target's
+/// CarTuningController as a decal, and again each time the held press moves by spacing pixels.
 /// </summary>
 public class BrushPaint : MonoBehaviour
 {
-    public Color color = Color.white;
     public float spacing = 20;
+
+    /// <summary>
+    /// The chosen brush, set while playing: its category and its index there.
+    /// </summary>
+    [System.NonSerialized] public PaintSettings.BrushCategory category;
+    [System.NonSerialized] public int brush;
 
     private GameObject target;
     private CarTuningController tuning;
@@ -38,23 +43,23 @@ public class BrushPaint : MonoBehaviour
 
     private void Stamp(Vector2 position)
     {
-        foreach (var category in PaintSettings.Instance.categories)
-        {
-            for (var i = 0; i < category.brushes.Length; i++)
-            {
-                if (!category.IsBrushAvailable(i))
-                    continue;
-
-                tuning.decals.Add(new CarTuningController.Decal
+        foreach (var c in PaintSettings.Instance.categories)
+            for (var i = 0; i < c.brushes.Length && category == null; i++)
+                if (c.IsBrushAvailable(i))
                 {
-                    category = category.id,
-                    brush = i,
-                    position = new Vector2(position.x / Screen.width, position.y / Screen.height),
-                    color = color
-                });
-                lastStamp = position;
-                return;
-            }
-        }
+                    category = c;
+                    brush = i;
+                }
+
+        if (category == null)
+            return;
+
+        tuning.decals.Add(new CarTuningController.Decal
+        {
+            category = category.id,
+            brush = brush,
+            position = new Vector2(position.x / Screen.width, position.y / Screen.height)
+        });
+        lastStamp = position;
     }
 }

@@ -6,8 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Body and wheel colours, tone, plate number and decals of one car model. Changes are a preview
 /// until Apply keeps them (in prefs per car when saveInPrefs); Reset shows the kept state again.
-/// A state string is "body|wheel|tone|decals|number", decals being "category,brush,x,y,RRGGBBAA"
-/// joined by ';' (indexes -1: the model's own paint).
+/// A state string is "body|wheel|tone|decals|number", decals being "category,brush,x,y" joined by
+/// ';' (indexes -1 and an empty number: the model's own paint and plates).
 /// </summary>
 public class CarTuningController : MonoBehaviour
 {
@@ -64,7 +64,7 @@ public class CarTuningController : MonoBehaviour
     }
 
     /// <summary>
-    /// One brush stamp: the brush, where on the screen it was pressed (0..1) and its colour.
+    /// One brush stamp: the brush and where on the screen it was pressed (0..1).
     /// </summary>
     [Serializable]
     public class Decal
@@ -72,7 +72,6 @@ public class CarTuningController : MonoBehaviour
         public string category;
         public int brush;
         public Vector2 position;
-        public Color color;
     }
 
     /// <summary>
@@ -101,6 +100,14 @@ public class CarTuningController : MonoBehaviour
     private List<Decal> decalState = new List<Decal>();
     private string keptState = string.Empty;
 
+    /// <summary>
+    /// The model's own paint (each painted material with a copy of its first look) and plate texts,
+    /// kept when the controller wakes.
+    /// </summary>
+    private readonly List<KeyValuePair<Material, Material>> ownBody = new List<KeyValuePair<Material, Material>>();
+    private readonly List<KeyValuePair<Material, Material>> ownWheels = new List<KeyValuePair<Material, Material>>();
+    private string[] ownPlates = new string[0];
+
     public ColorState[] colors
     {
         get { return Keyed(colorStates, carId); }
@@ -128,6 +135,19 @@ public class CarTuningController : MonoBehaviour
 
     void Awake()
     {
+        // Painters gather their renderers only in OnEnable, so the body's are looked up here.
+        foreach (var painter in bodyPainters)
+            foreach (var r in painter.GetComponentsInChildren<CarPainterRenderer>())
+                if (r.painter == painter && r.paintMaterial)
+                    Keep(ownBody, r.paintMaterial);
+
+        foreach (var painter in wheelPainters)
+            foreach (var r in painter.renderers)
+                Keep(ownWheels, r.materials[painter.materialIndex]);
+
+        if (numberController)
+            ownPlates = Array.ConvertAll(numberController.carNumbers, n => n.numberText ? n.numberText.text : string.Empty);
+
         if (saveInPrefs)
             keptState = PlayerPrefs.GetString(string.Format(STATE_TAG_FORMAT, carId), string.Empty);
 
@@ -217,6 +237,20 @@ public class CarTuningController : MonoBehaviour
         return states;
     }
 
+    private static void Keep(List<KeyValuePair<Material, Material>> own, Material material)
+    {
+        own.Add(new KeyValuePair<Material, Material>(material, new Material(material)));
+    }
+
+    private static void Restore(List<KeyValuePair<Material, Material>> own)
+    {
+        foreach (var it in own)
+            it.Key.CopyPropertiesFromMaterial(it.Value);
+    }
+
+    /// <summary>
+    /// Shows the state on the car; where it holds no colour or number, the model's own look.
+    /// </summary>
     private void Show()
     {
         if (carColor >= 0 && carColor < colorStates.Length)
@@ -231,6 +265,8 @@ public class CarTuningController : MonoBehaviour
                 painter.SetColor(toned);
             }
         }
+        else
+            Restore(ownBody);
 
         if (wheelColor >= 0 && wheelColor < wheelColorStates.Length)
         {
@@ -244,10 +280,17 @@ public class CarTuningController : MonoBehaviour
                     painter.SetColor(c.color);
             }
         }
+        else
+            Restore(ownWheels);
 
-        // An empty number leaves the model's own plates.
-        if (numberController && number.Length > 0)
+        if (!numberController)
+            return;
+
+        if (number.Length > 0)
             numberController.SetNumber(number);
+        else
+            for (var i = 0; i < ownPlates.Length; i++)
+                numberController.carNumbers[i].SetText(ownPlates[i]);
     }
 
     private string State()
@@ -255,11 +298,7 @@ public class CarTuningController : MonoBehaviour
         var parts = new List<string>();
 
         foreach (var d in decalState)
-        {
-            Color32 c = d.color;
-            parts.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.###},{3:0.###},{4:X2}{5:X2}{6:X2}{7:X2}",
-                d.category, d.brush, d.position.x, d.position.y, c.r, c.g, c.b, c.a));
-        }
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.###},{3:0.###}", d.category, d.brush, d.position.x, d.position.y));
 
         return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2:0.###}|{3}|{4}",
             carColor, wheelColor, tone, string.Join(";", parts.ToArray()), number);
@@ -287,14 +326,12 @@ public class CarTuningController : MonoBehaviour
             foreach (var it in parts[3].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 var f = it.Split(',');
-                var c = Convert.ToUInt32(f[4], 16);
 
                 decalState.Add(new Decal
                 {
                     category = f[0],
                     brush = int.Parse(f[1]),
-                    position = new Vector2(float.Parse(f[2], CultureInfo.InvariantCulture), float.Parse(f[3], CultureInfo.InvariantCulture)),
-                    color = new Color32((byte)(c >> 24), (byte)(c >> 16), (byte)(c >> 8), (byte)c)
+                    position = new Vector2(float.Parse(f[2], CultureInfo.InvariantCulture), float.Parse(f[3], CultureInfo.InvariantCulture))
                 });
             }
         }

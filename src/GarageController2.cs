@@ -696,6 +696,39 @@ Graphics device vendor: {9}",
         mainCanvas.gameObject.SetActive(false);
         paintCanvas.gameObject.SetActive(true);
         painter.Target = currentCar;
+        UpdateBrushButtons();
+    }
+
+    /// <summary>
+    /// Shows one PaintSettings brush on each BrushButton under the paint canvas, in order; a press
+    /// on an unlocked one makes it the painter's brush.
+    /// </summary>
+    private void UpdateBrushButtons()
+    {
+        brushButtons = paintCanvas.GetComponentsInChildren<BrushButton>(true);
+        var i = 0;
+
+        foreach (var category in PaintSettings.Instance.categories)
+        {
+            for (var j = 0; j < category.brushes.Length && i < brushButtons.Length; j++, i++)
+            {
+                var button = brushButtons[i];
+                var brushCategory = category;
+                var index = j;
+
+                button.image.texture = category.brushes[j];
+                button.SetLocked(!category.IsBrushAvailable(j));
+                button.button.onClick.RemoveAllListeners();
+                button.button.onClick.AddListener(() =>
+                {
+                    if (brushCategory.IsBrushAvailable(index))
+                    {
+                        painter.category = brushCategory;
+                        painter.brush = index;
+                    }
+                });
+            }
+        }
     }
 
     /// <summary>
@@ -759,7 +792,6 @@ Graphics device vendor: {9}",
                 color.MakeAvailable();
         }
 
-        AdsManager.AdsEnabled = false;
         UpdateCurrentCar();
     }
     #endregion iap

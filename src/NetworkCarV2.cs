@@ -44,8 +44,24 @@ public class NetworkCarV2 : Photon.PunBehaviour
     	}
     }
 
+    /// <summary>
+    /// The owner sends position, rotation and velocity, read back in that order by remote copies.
+    /// </summary>
     private void OnPhotonSerializeView (PhotonStream stream, PhotonMessageInfo info)
     {
+        if (stream.isWriting)
+        {
+            stream.SendNext(selfTransform.position);
+            stream.SendNext(selfTransform.rotation);
+            stream.SendNext(selfRig.velocity);
+        }
+        else
+        {
+            correctPlayerPos = (Vector3) stream.ReceiveNext();
+            correctPlayerRot = (Quaternion) stream.ReceiveNext();
+            currentVelocity = (Vector3) stream.ReceiveNext();
+            updateTime = Time.time;
+        }
     }
 
     /// <summary>

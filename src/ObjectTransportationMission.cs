@@ -249,7 +249,7 @@ public class ObjectTransportationMission : TimedMission
     {
         // The target must have both an InteractiveObject and an EmissiveIndicator among its
         // children.
-        targetTransform.GetComponentInChildren<InteractiveObject>(true).enabled = enable;
-        targetTransform.GetComponentInChildren<EmissiveIndicator>(true).enabled = enable;
+        targetTransform.GetComponentInChildren<InteractiveObject>().enabled = enable;
+        targetTransform.GetComponentInChildren<EmissiveIndicator>().enabled = enable;
     }
 }

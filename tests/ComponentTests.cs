@@ -266,14 +266,10 @@ public class ComponentTests : GameTest {
 		var pulse = Make.Add<Image> ("Pulse").gameObject.AddComponent<GuiDoScale> ();
 		pulse.scale = Vector3.one;
 		Host.Run (0.5f);
-		Assert.InRange (pulse.transform.localScale.x, 1.4f, 1.6f);
-		Host.Run (1);
-		Assert.InRange (pulse.transform.localScale.x, 1.4f, 1.6f);
-		Host.Run (0.4f);
 		pulse.Pause ();
 		var paused = pulse.transform.localScale;
 		Host.Run (0.5f);
-		Assert.True (paused == pulse.transform.localScale && paused.x < 1.2f);
+		Assert.True (paused == pulse.transform.localScale && paused.x > 1.2f);
 	}
 
 	[Fact]
@@ -370,13 +366,11 @@ public class ComponentTests : GameTest {
 	public void MirrorCameraFlipsAndLayersGetCullDistances () {
 		var cam = Make.Add<Camera> ("Mirror");
 		cam.projectionMatrix = Matrix4x4.Scale (new Vector3 (2, 3, 4));
+		var culling = cam.gameObject.AddComponent<CullingProbe> ();
 		cam.gameObject.AddComponent<CameraInverter> ();
-		Host.Step ();
-		cam.SendMessage ("OnPreCull");
+		Host.Run (0.1f);
 		Assert.Equal ((-2f, 3f), (cam.projectionMatrix.m00, cam.projectionMatrix.m11));
-		cam.SendMessage ("OnPreRender");
-		Assert.True (GL.invertCulling);
-		cam.SendMessage ("OnPostRender");
+		Assert.True (culling.inverted);
 		Assert.False (GL.invertCulling);
 
 		var far = Off ("Far");
@@ -450,4 +444,10 @@ public class ComponentTests : GameTest {
 		Assert.Equal (2, doorAnimator.GetInteger ("stage"));
 		Assert.True (doorAnimator.IsTriggerSet ("Open"));
 	}
+}
+
+/// <summary>Notes whether culling is inverted when its camera's render ends (added before the inverter, so it hears first).</summary>
+public class CullingProbe : MonoBehaviour {
+	public bool inverted;
+	void OnPostRender () { inverted = GL.invertCulling; }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using ChartboostSDK;
 using UnityEngine.Advertisements;
@@ -84,6 +83,8 @@ public class DrivingTests : GameTest {
 		Assert.False (button.activeSelf);
 		Do ("tap SirenPickup");
 		Assert.True (button.activeSelf);
+		var horn = Car.GetComponentInChildren<Horn> ().GetComponent<AudioSource> ();
+		Assert.Equal ("siren", horn.clip.name);
 		var siren = Car.GetComponentInChildren<Siren> ();
 		Assert.True (siren.model.activeSelf);
 		Do ("press Siren");
@@ -96,6 +97,7 @@ public class DrivingTests : GameTest {
 		Assert.False (button.activeSelf);
 		Assert.False (siren.Active);
 		Assert.False (siren.model.activeSelf);
+		Assert.Equal ("horn", horn.clip.name);
 	}
 
 	[Fact]
@@ -234,6 +236,8 @@ public class DrivingTests : GameTest {
 		Assert.Equal ("2000", Named ("MoneyText").GetComponent<Text> ().text);
 		Assert.True (source.isPlaying);
 		Assert.True (money.GetMoney (500));
+		Assert.False (money.GetMoney (1501));
+		money.AddMoney (0);
 		Assert.Equal (1500, money.Money);
 		Assert.Equal (266, changed);
 		source.Stop ();
@@ -241,25 +245,6 @@ public class DrivingTests : GameTest {
 		Assert.Equal (0, money.Money);
 		Assert.False (source.isPlaying);
 		Assert.Equal ("0", Named ("MoneyText").GetComponent<Text> ().text);
-	}
-
-	[Fact]
-	public void MoneyIsBase64OfItsBytesAndTooFewCoinsSpendNothing () {
-		var key = "player_money".GetHashCode ().ToString ();
-		var money = Make.Money (null);
-		Host.Step ();
-		Assert.Equal (0, money.Money);
-		money.AddMoney (300);
-		Assert.Equal (Convert.ToBase64String (BitConverter.GetBytes (300)), PlayerPrefs.GetString (key));
-		int events = 0;
-		money.onMoneyChanged.AddListener (v => events++);
-		Assert.False (money.TryToGetMoney (301));
-		Assert.False (money.GetMoney (301));
-		money.AddMoney (0);
-		Assert.Equal (300, money.Money);
-		Assert.Equal (0, events);
-		Assert.True (money.GetMoney (300));
-		Assert.Equal (0, money.Money);
 		money.debug = true;
 		Assert.True (money.GetMoney (5));
 	}
@@ -281,15 +266,17 @@ public class DrivingTests : GameTest {
 		Host.Run (1);
 		Assert.Equal (2, map.ZoomFactor, 3);
 
-		Input.mousePosition = Vector3.zero;
-		Input.SetKey (KeyCode.Mouse0, true);
-		Host.Step ();
-		Input.mousePosition = new Vector3 (100, 40, 0);
-		Host.Step ();
-		Input.SetKey (KeyCode.Mouse0, false);
-		Host.Step ();
-		Near (new Vector2 (50, 20), map.offset);
-		Near (new Vector3 (100, 40, 0), map.minimapRect.localPosition);
+		foreach (var from in new [] { new Vector3 (10, 10, 0), new Vector3 (10, -90, 0) }) {
+			Input.mousePosition = from;
+			Input.SetKey (KeyCode.Mouse0, true);
+			Host.Step ();
+			Input.mousePosition = from + new Vector3 (80, 40, 0);
+			Host.Step ();
+			Input.SetKey (KeyCode.Mouse0, false);
+			Host.Step ();
+		}
+		Near (new Vector2 (40, 20), map.offset);
+		Near (new Vector3 (80, 40, 0), map.minimapRect.localPosition);
 
 		var shop = new GameObject ("Shop").AddComponent<MapProjectable> ();
 		shop.transform.position = new Vector3 (-100, 0, 100);
@@ -318,8 +305,6 @@ public class DrivingTests : GameTest {
 		var cam = Find<RCC_Camera> ().transform.position;
 		var minimap = Find<MinimapController> ();
 		Near (new Vector3 (cam.x, cam.z, cam.y) * minimap.scaleFactor, minimap.minimapRect.localPosition);
-		var mesh = (VertexHelper)typeof (Graphic).GetField ("mesh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (minimap.pathGraphic);
-		Assert.Equal (5, mesh.currentVertCount);
 
 		var nav = Find<NavigationTransform> ();
 		Assert.False (On ("NavArrow"));

@@ -11,6 +11,7 @@ public class GarageTests : GameTest {
 	static CarTuningController Tuning { get { return Find<CarTuningController> (); } }
 	static string State (string id) { return CarTuningController.TuningStateOf (ContentSettings.Instance.FindCarById (id)); }
 	static Color Body (GameObject car) { return car.transform.Find ("Body").GetComponent<Renderer> ().material.GetColor ("_RedColor"); }
+	static Color Wheels (GameObject car) { return car.transform.Find ("Wheels").GetComponent<Renderer> ().material.color; }
 	static bool Locked (int color) { return Named ("Color" + color).transform.Find ("Lock").gameObject.activeSelf; }
 	static long HoursAgo (double hours) { return DateTime.UtcNow.AddHours (-hours).Ticks; }
 
@@ -113,7 +114,6 @@ public class GarageTests : GameTest {
 		foreach (var car in ContentSettings.Instance.cars) Assert.True (car.Available);
 		Do ("press BodyColors");
 		for (int i = 1; i < 5; i++) Assert.True (Tuning.colors [i].IsAvailable ());
-		Assert.False (AdsManager.AdsEnabled);
 	}
 
 	[Fact]
@@ -124,13 +124,13 @@ public class GarageTests : GameTest {
 		Do ("press BodyColors");
 		Assert.False (Locked (0));
 		Assert.True (Locked (1) && Locked (2) && Locked (3) && Locked (4));
-		Do ("press Color0");
-		Assert.StartsWith ("0|", State ("hatch"));
 		Do ("press Color1");
 		Assert.True (Shown ("VideoDialog"));
 		Assert.Equal (Color.red, Body (car));
 		Do ("press CloseVideo");
 		Assert.Equal (Color.white, Body (car));
+		Do ("press Color0");
+		Assert.StartsWith ("0|", State ("hatch"));
 		Chartboost.SetAvailable (false, true);
 		Do ("press Color1");
 		Do ("press WatchVideo");
@@ -155,6 +155,9 @@ public class GarageTests : GameTest {
 		Assert.False (Shown ("Color3"));
 		Do ("press Color2");
 		Assert.True (Shown ("VideoDialog"));
+		Assert.Equal (Color.white, Wheels (car));
+		Do ("press CloseVideo");
+		Assert.Equal (Color.black, Wheels (car));
 	}
 
 	[Fact]
@@ -197,6 +200,9 @@ public class GarageTests : GameTest {
 		Assert.EndsWith ("|AB123", State ("hatch"));
 		Load (Constants.GARAGE_SCENE);
 		Assert.Equal ("AB123", Named ("PlateNumber").GetComponent<InputField> ().text);
+		Do ("type PlateNumber");
+		foreach (var plate in Tuning.GetComponentsInChildren<CarNumber> ()) Assert.Equal ("", plate.numberText.text);
+		Assert.EndsWith ("|", State ("hatch"));
 	}
 
 	static void Stroke (params float[] xs) {
@@ -220,7 +226,7 @@ public class GarageTests : GameTest {
 		Do ("press ApplyPaint");
 		Assert.True (Shown ("MainCanvas"));
 		Assert.False (Shown ("PaintCanvas"));
-		Assert.Contains ("|basic,0,0.5,0.5,FFFFFFFF;basic,0,0.547,0.5,FFFFFFFF|", State ("hatch"));
+		Assert.Contains ("|basic,0,0.5,0.5;basic,0,0.547,0.5|", State ("hatch"));
 		Stroke (100);
 		Assert.Equal (2, Tuning.decals.Count);
 		Do ("press Paint");

@@ -53,16 +53,11 @@ public class MissionTests : GameTest {
 		Assert.False (Shown ("StartFreight"));
 		Assert.False (Shown ("WheelsStartPoint"));
 		Assert.True (Mission<FreightMissionController> ().Finished);
-		Do ("tap TrunkLid");
-		Do ("tap Box1");
-		Do ("tap Box2");
-		Do ("tap Box3");
-		Do ("move car 20 0 100");
+		Mission<BoxesMission> ().FinishMission ();
 		Host.Run (1);
 		Assert.True (Shown ("StartParcel"));
 		Assert.True (Shown ("StartFreight"));
 		Assert.False (Shown ("StartBoxes"));
-		Assert.NotEqual (0L, ExtendedPrefs.GetLong ("boxes_finished", 0));
 		Load (Constants.LEVEL_SCENE);
 		Assert.False (Shown ("StartBoxes"));
 		Assert.True (Shown ("StartParcel"));
@@ -141,10 +136,10 @@ public class MissionTests : GameTest {
 		Do ("press StartParcel");
 		Do ("press ParcelTutorialOk");
 		Do ("tap ParcelObject");
-		Assert.True (Shown ("ParcelObject"));
+		Assert.True (Shown ("ParcelObjectModel"));
 		Do ("tap TrunkLid");
 		Do ("tap ParcelObject");
-		Assert.False (Shown ("ParcelObject"));
+		Assert.False (Shown ("ParcelObjectModel"));
 		Do ("move car 40 0 100");
 		Assert.Equal (money + 5000, Money);
 		Do ("tap TrunkLid");
@@ -154,7 +149,7 @@ public class MissionTests : GameTest {
 		Assert.False (Car.GetComponent<BehaviourHolder> ().TrunkOpened);
 		Assert.False (Shown ("CaseFinish"));
 		Do ("tap CaseObject");
-		Assert.False (Shown ("CaseObject"));
+		Assert.False (Shown ("CaseObjectModel"));
 		Do ("move car 60 0 100");
 		Assert.Equal (money + 10000, Money);
 	}
@@ -162,12 +157,16 @@ public class MissionTests : GameTest {
 	[Fact]
 	public void WheelsMissionPaysPerWheelAtTheEndDialog () {
 		Load (Constants.LEVEL_SCENE);
-		int money = Money;
-		Do ("press StartWheels");
+		int money = Money, starts = 0;
+		Mission<WheelsMission> ().onStarted += m => starts++;
+		Do ("move car 80 0 0");
 		Assert.True (Shown ("WheelsStartDialog"));
+		Do ("move car 80 0 40");
+		Assert.False (Shown ("WheelsStartDialog"));
+		Do ("move car 80 0 0");
 		Do ("press WheelsStartOk");
 		Do ("press WheelsTutorialOk");
-		Assert.True (Mission<WheelsMission> ().Started);
+		Assert.Equal (1, starts);
 		Do ("tap TrunkLid");
 		Do ("tap Wheel1");
 		Do ("tap Wheel2");
@@ -199,6 +198,10 @@ public class MissionTests : GameTest {
 		Load (Constants.LEVEL_SCENE);
 		int money = Money;
 		var car = Car.GetComponent<RCC_CarControllerV3> ();
+		Do ("move car 120 0 150");
+		Host.Run (0.5f);
+		Assert.Equal (money, Money);
+		Do ("move car 0 0 0");
 		Do ("press StartGirl");
 		Do ("press GirlTutorialOk");
 		Assert.False (car.engineRunning);

@@ -74,7 +74,7 @@ public class OnlineAdsTests : GameTest {
 
 	[Fact]
 	public void OnlineFreeRideJoinsSpawnsSeesOthersAndLeavesToGarage () {
-		string tuning = "1|2|1|" + string.Join (";", Enumerable.Repeat ("stars,1,0.5,0.5,FF0000FF", 12)) + "|BOB-1";
+		string tuning = "1|2|1|" + string.Join (";", Enumerable.Repeat ("stars,1,0.5,0.5", 20)) + "|BOB-1";
 		PlayerPrefs.SetString ("tuning_state_hatch", tuning);
 		Online ();
 		Assert.Null (Named ("Connecting"));
@@ -108,6 +108,11 @@ public class OnlineAdsTests : GameTest {
 		Host.Step ();
 		Assert.True (Vector3.Distance (sent, other.transform.position) < 0.01f);
 		Assert.Equal (0.5f, other.GetComponent<RCC_CarControllerV3> ().steerInput);
+		var sport = PhotonNetwork.Instantiate ("Cars/sport_online", new Vector3 (30, 0, 50), Quaternion.identity, 0);
+		var sportCopy = PhotonNetwork.InstantiateRemote (ann, "Cars/sport_online", new Vector3 (100, 0, 100), Quaternion.identity);
+		PhotonView.Transfer (sport.GetComponent<PhotonView> (), sportCopy.GetComponent<PhotonView> ());
+		Host.Run (0.5f);
+		Assert.Equal (new Vector3 (30, 0, 50), sportCopy.transform.position);
 
 		Do ("press Pause");
 		Do ("press ToGarage");
@@ -272,5 +277,15 @@ public class OnlineAdsTests : GameTest {
 		Do ("tap Brush");
 		Assert.True (stars.IsBrushAvailable (index));
 		Assert.Null (Named ("Brush"));
+
+		Load (Constants.GARAGE_SCENE);
+		Do ("press Paint");
+		Do ("press Brush_" + holder.image.texture.name);
+		Do ("press Brush_stars" + (3 - index));
+		Input.SetKey (KeyCode.Mouse0, true);
+		Host.Step ();
+		Input.SetKey (KeyCode.Mouse0, false);
+		Do ("press ApplyPaint");
+		Assert.Contains ("|stars," + index + ",", CarTuningController.TuningStateOf (ContentSettings.Instance.FindCarById ("hatch")));
 	}
 }

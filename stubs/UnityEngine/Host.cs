@@ -1,7 +1,7 @@
 // Plain stand-in for the Unity engine's player loop, written from the scripts' calls: the host
 // (the example or a test) registers scenes and assets and steps frames; this runs the scripts'
 // lifecycle in Unity's order (Awake, OnEnable, Start, FixedUpdate, triggers, Update, coroutines,
-// Invoke, LateUpdate, OnGUI, end of frame, OnDisable, OnDestroy).
+// Invoke, LateUpdate, camera renders, OnGUI, end of frame, OnDisable, OnDestroy).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -211,12 +211,21 @@ namespace UnityEngine {
 			RunInvokes ();
 			Broadcast ("LateUpdate");
 			foreach (var g in Live ().OfType<UI.Graphic> ()) g.Rebuild ();
+			Render ();
 			Broadcast ("OnGUI");
 			ResumeCoroutines ("end");
 			foreach (var d in pendingDestroys.ToArray ())
 				if (d.time <= Time.time) { pendingDestroys.Remove (d); DestroyNow (d.target); }
 			Input.EndFrame ();
 			SceneManager.LoadPending ();
+		}
+
+		/// <summary>Each enabled camera renders: the scripts on its object hear OnPreCull, OnPreRender and OnPostRender.</summary>
+		static void Render () {
+			foreach (var cam in Objects.ToArray ().Where (go => go.activeInHierarchy).SelectMany (go => go.components.OfType<Camera> ()).Where (c => c.live).ToArray ())
+				foreach (var message in new [] { "OnPreCull", "OnPreRender", "OnPostRender" })
+					foreach (var mb in cam.gameObject.components.OfType<MonoBehaviour> ().ToArray ())
+						if (mb.live) Call (mb, message, null);
 		}
 
 		/// <summary>Runs frames for the given seconds of real time.</summary>
