@@ -133,9 +133,7 @@ public class PhotonStream {
 }
 
 public class PhotonView : Photon.MonoBehaviour {
-	public int viewID;
 	public PhotonPlayer owner;  // null for a scene object
-	public object[] instantiationData;
 
 	// A scene object belongs to the room's master client (the longest present), as in PUN.
 	public bool isMine {
@@ -167,7 +165,6 @@ public static class PhotonNetwork {
 	static readonly List<GameObject> instantiated = new List<GameObject>();
 	static List<Action> pending = new List<Action>();
 	static PhotonRunner runner;
-	static int lastViewNumber;
 	static readonly System.Random random = new System.Random();
 
 	public static bool ConnectUsingSettings(string gameVersion) {
@@ -226,9 +223,9 @@ public static class PhotonNetwork {
 
 	// Makes the prefab at Resources/<prefabName>, owned by this client, and calls OnPhotonInstantiate
 	// on the behaviours of its root object.
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data = null) {
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) {
 		if (!inRoom) { Debug.LogError("Instantiate: not in a room"); return null; }
-		return Spawn(player, prefabName, position, rotation, data);
+		return Spawn(player, prefabName, position, rotation);
 	}
 
 	// Host side: a room made by another client, open, visible and in the default lobby, with every
@@ -252,9 +249,9 @@ public static class PhotonNetwork {
 
 	// Host side: another client in the current room instantiates a prefab; this client gets a copy
 	// whose PhotonViews are not its own, and OnPhotonInstantiate with that client as the sender.
-	public static GameObject InstantiateRemote(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null) {
+	public static GameObject InstantiateRemote(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation) {
 		if (!inRoom || owner.room != room) { Debug.LogError("InstantiateRemote: the owner is not in this client's room"); return null; }
-		return Spawn(owner, prefabName, position, rotation, data);
+		return Spawn(owner, prefabName, position, rotation);
 	}
 
 	// Host side: the connection drops. On the next frame this client leaves its room and hears
@@ -277,14 +274,12 @@ public static class PhotonNetwork {
 		player.customProperties.Clear();
 	}
 
-	static GameObject Spawn(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation, object[] data) {
+	static GameObject Spawn(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation) {
 		GameObject prefab = Resources.Load<GameObject>(prefabName);
 		if (prefab == null) { Debug.LogError("Instantiate: no prefab in Resources named " + prefabName); return null; }
 		GameObject made = UnityEngine.Object.Instantiate(prefab, position, rotation);
 		foreach (PhotonView view in made.GetComponentsInChildren<PhotonView>(true)) {
-			view.viewID = owner.ID * 1000 + ++lastViewNumber;
 			view.owner = owner;
-			view.instantiationData = data;
 		}
 		instantiated.Add(made);
 		PhotonMessageInfo info = new PhotonMessageInfo(owner, made.GetComponent<PhotonView>());

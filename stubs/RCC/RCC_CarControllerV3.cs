@@ -7,7 +7,6 @@ using UnityEngine;
 public class RCC_CarControllerV3 : MonoBehaviour {
 	public enum IndicatorsOn { Off, Right, Left, All }
 
-	public bool canControl;
 	public bool engineRunning = true;
 	public bool useDamage = true;
 	public float maxspeed = 220f;

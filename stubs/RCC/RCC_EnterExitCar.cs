@@ -15,8 +15,6 @@ public class RCC_EnterExitCar : MonoBehaviour {
 		this.player = player;
 		player.SetActive(false);
 		isPlayerIn = true;
-		if (car)
-			car.canControl = true;
 	}
 
 	// The player comes back on the car's left side, facing the car's way.
@@ -24,8 +22,6 @@ public class RCC_EnterExitCar : MonoBehaviour {
 		if (!isPlayerIn)
 			return;
 		Transform carTransform = car ? car.transform : transform;
-		if (car)
-			car.canControl = false;
 		if (player) {
 			player.transform.position = carTransform.position - carTransform.right * exitDistance;
 			player.transform.rotation = Quaternion.Euler(0f, carTransform.eulerAngles.y, 0f);

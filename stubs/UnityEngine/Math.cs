@@ -115,14 +115,6 @@ namespace UnityEngine {
 		public override string ToString () => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 	}
 
-	// Only what Color needs.
-	[Serializable]
-	public struct Vector4 {
-		public float x, y, z, w;
-		public Vector4 (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static implicit operator Vector4 (Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-	}
-
 	[Serializable]
 	public struct Quaternion {
 		public float x, y, z, w;
@@ -318,7 +310,6 @@ namespace UnityEngine {
 
 		public static float Sin (float f) => (float)Math.Sin(f);
 		public static float Cos (float f) => (float)Math.Cos(f);
-		public static float Acos (float f) => (float)Math.Acos(f);
 		public static float Atan2 (float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt (float f) => (float)Math.Sqrt(f);
 		public static float Log (float f) => (float)Math.Log(f);
@@ -377,8 +368,6 @@ namespace UnityEngine {
 		public static Color operator / (Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
 		public static bool operator == (Color x, Color y) { Color d = x - y; return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 1e-10f; }
 		public static bool operator != (Color x, Color y) => !(x == y);
-		public static implicit operator Vector4 (Color c) => new Vector4(c.r, c.g, c.b, c.a);
-		public static implicit operator Color (Vector4 v) => new Color(v.x, v.y, v.z, v.w);
 
 		public override bool Equals (object other) => other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
 		public override int GetHashCode () => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
@@ -460,16 +449,6 @@ namespace UnityEngine {
 		// A new gradient runs from opaque white to opaque white.
 		GradientColorKey[] colors = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
 		GradientAlphaKey[] alphas = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-
-		public GradientColorKey[] colorKeys {
-			get { return (GradientColorKey[])colors.Clone(); }
-			set { colors = (GradientColorKey[])value.Clone(); Array.Sort(colors, (p, q) => p.time.CompareTo(q.time)); }
-		}
-
-		public GradientAlphaKey[] alphaKeys {
-			get { return (GradientAlphaKey[])alphas.Clone(); }
-			set { alphas = (GradientAlphaKey[])value.Clone(); Array.Sort(alphas, (p, q) => p.time.CompareTo(q.time)); }
-		}
 
 		// Colour and alpha are each blended linearly between the two keys around time.
 		public Color Evaluate (float time) {

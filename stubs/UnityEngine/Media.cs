@@ -19,16 +19,12 @@ namespace UnityEngine {
 		public Material (Shader shader) { this.shader = shader; name = shader ? shader.name : ""; }
 		public Material (Material source) { CopyPropertiesFromMaterial (source); shader = source.shader; name = source.name; }
 		public Color color { get { return GetColor ("_Color"); } set { SetColor ("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture ("_MainTex"); } set { SetTexture ("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset ("_MainTex"); } set { SetTextureOffset ("_MainTex", value); } }
 		T Get<T> (string key) { return properties.TryGetValue (key, out var v) && v is T t ? t : default (T); }
 		public bool HasProperty (string name) { return properties.ContainsKey (name); }
 		public void SetColor (string name, Color value) { properties [name] = value; }
 		public Color GetColor (string name) { return properties.ContainsKey (name) ? Get<Color> (name) : Color.white; }
 		public void SetFloat (string name, float value) { properties [name] = value; }
 		public float GetFloat (string name) { return Get<float> (name); }
-		public void SetTexture (string name, Texture value) { properties [name] = value; }
-		public Texture GetTexture (string name) { return Get<Texture> (name); }
 		public void SetTextureOffset (string name, Vector2 value) { properties [name + "_ST"] = value; }
 		public Vector2 GetTextureOffset (string name) { return Get<Vector2> (name + "_ST"); }
 		public void EnableKeyword (string keyword) { properties ["#" + keyword] = true; }
@@ -55,45 +51,10 @@ namespace UnityEngine {
 	}
 	public class MeshRenderer : Renderer { }
 
-	public class Texture : Object {
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture {
-		public Texture2D (int width, int height) { this.width = width; this.height = height; }
-		/// <summary>A valid PNG of the texture's size, blank (there is no renderer).</summary>
-		public byte[] EncodeToPNG () { return Png.Blank (width, height); }
-	}
-
-	static class Png {
-		internal static byte[] Blank (int w, int h) {
-			var raw = new byte[(w * 4 + 1) * h];
-			var deflated = new System.IO.MemoryStream ();
-			using (var z = new System.IO.Compression.DeflateStream (deflated, System.IO.Compression.CompressionMode.Compress, true)) z.Write (raw, 0, raw.Length);
-			var data = new List<byte> { 0x78, 0x01 };
-			data.AddRange (deflated.ToArray ());
-			uint a = 1, b = 0;
-			foreach (var x in raw) { a = (a + x) % 65521; b = (b + a) % 65521; }
-			data.AddRange (BigEndian ((b << 16) | a));
-			var png = new List<byte> { 137, 80, 78, 71, 13, 10, 26, 10 };
-			var header = new List<byte> (BigEndian ((uint)w));
-			header.AddRange (BigEndian ((uint)h));
-			header.AddRange (new byte[] { 8, 6, 0, 0, 0 });
-			Chunk (png, "IHDR", header.ToArray ());
-			Chunk (png, "IDAT", data.ToArray ());
-			Chunk (png, "IEND", new byte[0]);
-			return png.ToArray ();
-		}
-		static byte[] BigEndian (uint v) { return new [] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
-		static void Chunk (List<byte> png, string type, byte[] body) {
-			png.AddRange (BigEndian ((uint)body.Length));
-			var crcPart = System.Text.Encoding.ASCII.GetBytes (type).Concat (body).ToArray ();
-			png.AddRange (crcPart);
-			uint crc = 0xffffffff;
-			foreach (var x in crcPart) { crc ^= x; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1; }
-			png.AddRange (BigEndian (crc ^ 0xffffffff));
-		}
+		public Texture2D (int width, int height) { }
 	}
 
 	public class Sprite : Object { }

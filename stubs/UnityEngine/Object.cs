@@ -132,7 +132,6 @@ namespace UnityEngine {
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
 
 		public static GameObject Find (string name) { return Host.Objects.FirstOrDefault (g => g.name == name && g.activeInHierarchy); }
 		public static GameObject FindGameObjectWithTag (string tag) { return Host.Objects.FirstOrDefault (g => g.tag == tag && g.activeInHierarchy); }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using UnityEngine.Rendering;
 
@@ -64,7 +65,7 @@ namespace UnityEngine {
 			}
 		}
 		static string Escape (string s) { return s.Replace ("\\", "\\\\").Replace ("\t", "\\t").Replace ("\n", "\\n"); }
-		static string Unescape (string s) { return s.Replace ("\\n", "\n").Replace ("\\t", "\t").Replace ("\\\\", "\\"); }
+		static string Unescape (string s) { return Regex.Replace (s, @"\\(.)", m => m.Value == "\\n" ? "\n" : m.Value == "\\t" ? "\t" : m.Groups [1].Value); }
 		static void Set (string key, string value) { Values [key] = value; Save (); }
 		static string Get (string key) { return Values.TryGetValue (key, out var v) ? v : null; }
 
@@ -104,7 +105,7 @@ namespace UnityEngine {
 		public static void CaptureScreenshot (string filename) {
 			var path = Path.IsPathRooted (filename) ? filename : Path.Combine (persistentDataPath, filename);
 			Directory.CreateDirectory (Path.GetDirectoryName (path));
-			File.WriteAllBytes (path, new Texture2D (1, 1).EncodeToPNG ());
+			File.WriteAllBytes (path, Convert.FromBase64String ("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII="));
 		}
 		internal static void ResetState () { LastOpenedUrl = null; QuitRequested = false; }
 	}

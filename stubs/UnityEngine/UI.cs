@@ -88,7 +88,6 @@ namespace UnityEngine.UI {
 	}
 	public class RawImage : MaskableGraphic {
 		public Texture texture;
-		public Rect uvRect = new Rect (0, 0, 1, 1);
 	}
 
 	public class Selectable : EventSystems.UIBehaviour {
