@@ -1,2 +1,4 @@
-// Which turn signal a BlinkerEnabler zone switches on.
+/// <summary>
+/// Which turn signal a BlinkerEnabler zone switches on.
+/// </summary>
 public enum BlinkerDirection { LEFT, RIGHT }

@@ -2,33 +2,43 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The garage's reward-video dialog. Show opens it and keeps the callback; once AdsManager reports
-// a watched reward video while it is open, it closes and runs the callback once.
-public class DialogHolder : MonoBehaviour {
-	public Image image;
+/// <summary>
+/// The garage's reward-video dialog. Show opens it and keeps the callback; once AdsManager reports
+/// a watched reward video while it is open, it closes and runs the callback once.
+/// </summary>
+public class DialogHolder : MonoBehaviour
+{
+    public Image image;
 
-	Action onRewarded;
+    Action onRewarded;
 
-	public void Show (Action callback) {
-		onRewarded = callback;
-		gameObject.SetActive (true);
-	}
+    public void Show(Action callback)
+    {
+        onRewarded = callback;
+        gameObject.SetActive(true);
+    }
 
-	void OnEnable () {
-		AdsManager.onRewardWatched += OnRewardWatched;
-	}
+    void OnEnable()
+    {
+        AdsManager.onRewardWatched += OnRewardWatched;
+    }
 
-	// Closing the dialog drops the callback.
-	void OnDisable () {
-		AdsManager.onRewardWatched -= OnRewardWatched;
-		onRewarded = null;
-	}
+    /// <summary>
+    /// Closing the dialog drops the callback.
+    /// </summary>
+    void OnDisable()
+    {
+        AdsManager.onRewardWatched -= OnRewardWatched;
+        onRewarded = null;
+    }
 
-	void OnRewardWatched () {
-		Action callback = onRewarded;
-		gameObject.SetActive (false);
-		if (callback != null) {
-			callback ();
-		}
-	}
+    void OnRewardWatched()
+    {
+        Action callback = onRewarded;
+        gameObject.SetActive(false);
+        if (callback != null)
+        {
+            callback();
+        }
+    }
 }

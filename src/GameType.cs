@@ -1,2 +1,4 @@
-// How a driving level is played: solo, or online free ride.
+/// <summary>
+/// How a driving level is played: solo, or online free ride.
+/// </summary>
 public enum GameType { SINGLE_PLAYER, MULTIPLAYER_FREE_RIDE }

@@ -1,3 +1,6 @@
-// A door handle that glows while enabled (HighlightHandleController switches it).
-public class HighlightHandle : EmissiveIndicator {
+/// <summary>
+/// A door handle that glows while enabled (HighlightHandleController switches it).
+/// </summary>
+public class HighlightHandle : EmissiveIndicator
+{
 }

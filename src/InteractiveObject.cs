@@ -1,19 +1,25 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-// While enabled, a tap on the object (OnMouseDown) invokes onInteract, which the scene wires to
-// the object's OnInteract (TransportableBox, TransportableObject, WheelMissionWheel).
-public class InteractiveObject : MonoBehaviour {
-	public UnityEvent onInteract = new UnityEvent ();
+/// <summary>
+/// While enabled, a tap on the object (OnMouseDown) invokes onInteract, which the scene wires to
+/// the object's OnInteract (TransportableBox, TransportableObject, WheelMissionWheel).
+/// </summary>
+public class InteractiveObject : MonoBehaviour
+{
+    public UnityEvent onInteract = new UnityEvent();
 
-	void OnMouseDown () {
-		// The tap reaches disabled scripts too.
-		if (isActiveAndEnabled) {
-			Interact ();
-		}
-	}
+    void OnMouseDown()
+    {
+        // The tap reaches disabled scripts too.
+        if (isActiveAndEnabled)
+        {
+            Interact();
+        }
+    }
 
-	protected virtual void Interact () {
-		onInteract.Invoke ();
-	}
+    protected virtual void Interact()
+    {
+        onInteract.Invoke();
+    }
 }

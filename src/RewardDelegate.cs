@@ -1,2 +1,4 @@
-// The callback of AdsManager's reward events.
-public delegate void RewardDelegate ();
+/// <summary>
+/// The callback of AdsManager's reward events.
+/// </summary>
+public delegate void RewardDelegate();

@@ -1,6 +1,9 @@
 using UnityEngine;
 
-// On a car: where the passenger of the girl mission sits.
-public class SpawnPlacesHolder : MonoBehaviour {
-	public Transform girlSitPlace;
+/// <summary>
+/// On a car: where the passenger of the girl mission sits.
+/// </summary>
+public class SpawnPlacesHolder : MonoBehaviour
+{
+    public Transform girlSitPlace;
 }

@@ -1,25 +1,33 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A multiplayer spawn point: occupied while a car's collider is inside its trigger.
-public class SpawnPointController : MonoBehaviour {
-	readonly HashSet<Collider> carColliders = new HashSet<Collider> ();
+/// <summary>
+/// A multiplayer spawn point: occupied while a car's collider is inside its trigger.
+/// </summary>
+public class SpawnPointController : MonoBehaviour
+{
+    readonly HashSet<Collider> carColliders = new HashSet<Collider>();
 
-	public bool IsOccupied {
-		get {
-			// A car destroyed inside the trigger sends no exit.
-			carColliders.RemoveWhere (c => !c);
-			return carColliders.Count > 0;
-		}
-	}
+    public bool IsOccupied
+    {
+        get
+        {
+            // A car destroyed inside the trigger sends no exit.
+            carColliders.RemoveWhere(c => !c);
+            return carColliders.Count > 0;
+        }
+    }
 
-	void OnTriggerEnter (Collider c) {
-		if (c.GetComponentInParent<RCC_CarControllerV3> ()) {
-			carColliders.Add (c);
-		}
-	}
+    void OnTriggerEnter(Collider c)
+    {
+        if (c.GetComponentInParent<RCC_CarControllerV3>())
+        {
+            carColliders.Add(c);
+        }
+    }
 
-	void OnTriggerExit (Collider c) {
-		carColliders.Remove (c);
-	}
+    void OnTriggerExit(Collider c)
+    {
+        carColliders.Remove(c);
+    }
 }

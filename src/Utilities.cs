@@ -1,7 +1,9 @@
 using UnityEngine;
 
-public static class Utilities {
-	public static bool IsMaskContainsLayer (LayerMask mask, int layer) {
-		return (mask.value & (1 << layer)) != 0;
-	}
+public static class Utilities
+{
+    public static bool IsMaskContainsLayer(LayerMask mask, int layer)
+    {
+        return (mask.value & (1 << layer)) != 0;
+    }
 }

@@ -1,5 +1,8 @@
 using UnityEngine;
 
-// Marks the FPS hands model inside a car; GameController3 shows it only in the FPS camera mode.
-public class hands : MonoBehaviour {
+/// <summary>
+/// Marks the FPS hands model inside a car; GameController3 shows it only in the FPS camera mode.
+/// </summary>
+public class hands : MonoBehaviour
+{
 }
