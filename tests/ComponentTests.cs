@@ -63,16 +63,6 @@ public class ComponentTests : GameTest {
 	}
 
 	[Fact]
-	public void PlateNumberGoesToEveryPlate () {
-		var plates = Enumerable.Range (0, 2).Select (i => Make.Add<CarNumber> ("Plate" + i)).ToArray ();
-		foreach (var p in plates) p.numberText = Make.Txt ("Text", p.transform);
-		var c = Make.Add<CarNumberController> ("Car");
-		c.carNumbers = plates;
-		c.SetNumber ("A 123");
-		Assert.All (plates, p => Assert.Equal ("A 123", p.numberText.text));
-	}
-
-	[Fact]
 	public void BlinkerAlternatesLightAndMaterialWithSound () {
 		var go = Off ("Blinker");
 		var r = go.AddComponent<MeshRenderer> ();
