@@ -436,7 +436,7 @@ public class ComponentTests : GameTest {
 	}
 }
 
-/// <summary>Notes whether culling is inverted when its camera's render ends (added before the inverter, so it hears first).</summary>
+/// <summary>Whether culling was inverted as its camera's render ended (it hears before the inverter).</summary>
 public class CullingProbe : MonoBehaviour {
 	public bool inverted;
 	void OnPostRender () { inverted = GL.invertCulling; }
