@@ -136,7 +136,7 @@ public class ComponentTests : GameTest {
 		var seen = new bool[2];
 		for (int i = 0; i < 30; i++) {
 			go.SetActive (true);
-			var at = System.Array.FindIndex (places, p => p.position == go.transform.position && p.rotation == go.transform.rotation);
+			var at = System.Array.FindIndex (places, p => p.position == go.transform.position && SameRotation (p.rotation, go.transform.rotation));
 			Assert.True (at >= 0);
 			seen[at] = true;
 			go.SetActive (false);
@@ -204,7 +204,7 @@ public class ComponentTests : GameTest {
 		canvas.gameObject.SetActive (true);
 		Host.Run (0.1f);
 		Assert.True (board.transform.forward == Vector3.right);
-		Assert.True (canvas.transform.localRotation == Quaternion.Euler (10, 0, 20));
+		Assert.True (SameRotation (canvas.transform.localRotation, Quaternion.Euler (10, 0, 20)));
 	}
 
 	[Fact]

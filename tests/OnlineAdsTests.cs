@@ -182,12 +182,12 @@ public class OnlineAdsTests : GameTest {
 		Assert.Equal (new [] { true, false, true, false }, new [] { sun, sunCopy, box, boxCopy }.Select (g => g.GetComponent<BillboardObject> ().enabled));
 		sun.transform.rotation = Quaternion.Euler (50, 30, 0);
 		PhotonView.Transfer (sun.GetComponent<PhotonView> (), sunCopy.GetComponent<PhotonView> ());
-		Assert.True (Quaternion.Angle (sun.transform.rotation, sunCopy.transform.rotation) < 0.01f);
+		Assert.True (SameRotation (sun.transform.rotation, sunCopy.transform.rotation));
 		box.transform.position = new Vector3 (1, 2, 3);
 		box.transform.rotation = Quaternion.Euler (0, 90, 0);
 		PhotonView.Transfer (box.GetComponent<PhotonView> (), boxCopy.GetComponent<PhotonView> ());
 		Assert.Equal (new Vector3 (1, 2, 3), boxCopy.transform.position);
-		Assert.True (Quaternion.Angle (box.transform.rotation, boxCopy.transform.rotation) < 0.01f);
+		Assert.True (SameRotation (box.transform.rotation, boxCopy.transform.rotation));
 	}
 
 	[Fact]

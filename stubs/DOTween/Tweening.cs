@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening {
-	public enum LoopType { Restart, Yoyo, Incremental }
+	public enum LoopType { Restart, Yoyo }
 
 	// A linear Vector3 animation of a target's value. loops: how many cycles, -1 for endless.
 	public class Tween {
@@ -53,7 +53,6 @@ namespace DG.Tweening {
 		Vector3 ValueAt(int loop, float t) {
 			switch (loopType) {
 				case LoopType.Yoyo: return start + change * (loop % 2 == 0 ? t : 1f - t);
-				case LoopType.Incremental: return start + change * (loop + t);
 				default: return start + change * t;
 			}
 		}

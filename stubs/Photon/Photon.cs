@@ -19,7 +19,7 @@ namespace ExitGames.Client.Photon {
 		}
 	}
 
-	public enum MatchmakingMode { FillRoom, SerialMatching, RandomMatching }
+	public enum MatchmakingMode { RandomMatching }
 }
 
 namespace Photon {
@@ -42,9 +42,9 @@ namespace Photon {
 	}
 }
 
-public enum DisconnectCause { DisconnectByServerTimeout, DisconnectByClientTimeout, Exception }
+public enum DisconnectCause { DisconnectByServerTimeout }
 
-public enum LobbyType : byte { Default = 0, SqlLobby = 2, AsyncRandomLobby = 3 }
+public enum LobbyType : byte { AsyncRandomLobby = 3 }
 
 // A null or empty name is the default lobby, whatever the type.
 public class TypedLobby {
@@ -108,11 +108,9 @@ public class Room {
 
 public class PhotonMessageInfo {
 	public readonly PhotonPlayer sender;
-	public readonly PhotonView photonView;
 
-	public PhotonMessageInfo(PhotonPlayer sender, PhotonView view) {
+	public PhotonMessageInfo(PhotonPlayer sender) {
 		this.sender = sender;
-		photonView = view;
 	}
 }
 
@@ -149,7 +147,7 @@ public class PhotonView : Photon.MonoBehaviour {
 	}
 
 	void Serialize(PhotonStream stream, PhotonPlayer sender) {
-		PhotonMessageInfo info = new PhotonMessageInfo(sender, this);
+		PhotonMessageInfo info = new PhotonMessageInfo(sender);
 		foreach (UnityEngine.MonoBehaviour behaviour in GetComponents<UnityEngine.MonoBehaviour>())
 			PhotonNetwork.Call(behaviour, "OnPhotonSerializeView", stream, info);
 	}
@@ -282,7 +280,7 @@ public static class PhotonNetwork {
 			view.owner = owner;
 		}
 		instantiated.Add(made);
-		PhotonMessageInfo info = new PhotonMessageInfo(owner, made.GetComponent<PhotonView>());
+		PhotonMessageInfo info = new PhotonMessageInfo(owner);
 		foreach (UnityEngine.MonoBehaviour behaviour in made.GetComponents<UnityEngine.MonoBehaviour>())
 			Call(behaviour, "OnPhotonInstantiate", info);
 		return made;

@@ -5,8 +5,8 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Purchasing {
 	public class ProductDefinition {
-		public readonly string id, storeSpecificId;
-		public ProductDefinition (string id, string storeSpecificId) { this.id = id; this.storeSpecificId = storeSpecificId; }
+		public readonly string storeSpecificId;
+		public ProductDefinition (string storeSpecificId) { this.storeSpecificId = storeSpecificId; }
 	}
 
 	public class Product {
@@ -25,7 +25,7 @@ namespace UnityEngine.Purchasing {
 
 		// Test side: completes a purchase of productId (store id = productId), invoking onPurchaseComplete.
 		public void CompletePurchaseForTest () {
-			onPurchaseComplete.Invoke (new Product (new ProductDefinition (productId, productId)));
+			onPurchaseComplete.Invoke (new Product (new ProductDefinition (productId)));
 		}
 	}
 }

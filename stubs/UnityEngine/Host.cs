@@ -82,7 +82,7 @@ namespace UnityEngine {
 				Debug.LogException (e.InnerException);
 				return true;
 			}
-			if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine (mb, routine, name);
+			if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine (mb, routine);
 			return true;
 		}
 
@@ -128,8 +128,8 @@ namespace UnityEngine {
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine, string methodName) {
-			var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine) {
+			var co = new Coroutine { owner = owner, routine = routine };
 			co.stack.Push (routine);
 			coroutines.Add (co);
 			Advance (co);

@@ -23,8 +23,6 @@ namespace UnityEngine {
 		public bool HasProperty (string name) { return properties.ContainsKey (name); }
 		public void SetColor (string name, Color value) { properties [name] = value; }
 		public Color GetColor (string name) { return properties.ContainsKey (name) ? Get<Color> (name) : Color.white; }
-		public void SetFloat (string name, float value) { properties [name] = value; }
-		public float GetFloat (string name) { return Get<float> (name); }
 		public void SetTextureOffset (string name, Vector2 value) { properties [name + "_ST"] = value; }
 		public Vector2 GetTextureOffset (string name) { return Get<Vector2> (name + "_ST"); }
 		public void EnableKeyword (string keyword) { properties ["#" + keyword] = true; }
@@ -59,21 +57,19 @@ namespace UnityEngine {
 
 	public class Sprite : Object { }
 
-	public enum LightType { Spot, Directional, Point }
+	public enum LightType { Directional, Point }
 	public class Light : Behaviour {
 		public float intensity = 1;
-		public Color color = Color.white;
 		public LightType type = LightType.Point;
 	}
 
 	public class Camera : Behaviour {
-		public static Camera main { get { return Object.FindObjectsOfType<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera")); } }
 		[SerializeField] float[] cullDistances = new float[32];
 		// A copy each way, as the engine gives it: changes count only once assigned back.
 		public float[] layerCullDistances { get { return (float[])cullDistances.Clone (); } set { cullDistances = (float[])value.Clone (); } }
-		public Matrix4x4 projectionMatrix = Matrix4x4.identity, worldToCameraMatrix = Matrix4x4.identity;
+		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 		public void ResetProjectionMatrix () { projectionMatrix = Matrix4x4.identity; }
-		public void ResetWorldToCameraMatrix () { worldToCameraMatrix = Matrix4x4.identity; }
+		public void ResetWorldToCameraMatrix () { }
 	}
 
 	public class AudioClip : Object {
@@ -96,8 +92,6 @@ namespace UnityEngine {
 		public int GetInteger (string name) { return parameters.TryGetValue (name, out var v) && v is int i ? i : 0; }
 		public void SetFloat (string name, float value) { parameters [name] = value; }
 		public float GetFloat (string name) { return parameters.TryGetValue (name, out var v) && v is float f ? f : 0; }
-		public void SetBool (string name, bool value) { parameters [name] = value; }
-		public bool GetBool (string name) { return parameters.TryGetValue (name, out var v) && v is bool b && b; }
 		public void SetTrigger (string name) { parameters [name] = true; }
 		public void SetTrigger (int id) { SetTrigger (names [id]); }
 		static readonly Dictionary<int, string> names = new Dictionary<int, string> ();
@@ -109,6 +103,6 @@ namespace UnityEngine {
 			return hash;
 		}
 		/// <summary>Readable back: whether a trigger was set and not reset.</summary>
-		public bool IsTriggerSet (string name) { return GetBool (name); }
+		public bool IsTriggerSet (string name) { return parameters.TryGetValue (name, out var v) && v is bool b && b; }
 	}
 }

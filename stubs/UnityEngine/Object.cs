@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
@@ -14,7 +13,6 @@ namespace UnityEngine {
 		string objectName = "";
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 		public override bool Equals (object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode () { return id; }
 
@@ -30,7 +28,6 @@ namespace UnityEngine {
 		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Cloner.Clone (original, parent, null, null); }
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone (original, null, position, rotation); }
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone (original, parent, position, rotation); }
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone (original, null, position, rotation); }
 
 		public static void Destroy (Object obj, float t = 0) { if (obj) Host.DestroyLater (obj, t); }
 		public static void DestroyImmediate (Object obj) { if (obj) Host.DestroyNow (obj); }
@@ -64,7 +61,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name, params Type[] components) {
 			this.name = name;
 			isAsset = Host.CreatingAssets;
@@ -92,8 +88,7 @@ namespace UnityEngine {
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
 		public Component AddComponent (Type type) {
 			foreach (RequireComponent r in type.GetCustomAttributes (typeof (RequireComponent), true))
-				foreach (var need in new [] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && !GetComponent (need)) AddComponent (need);
+				if (!GetComponent (r.m_Type0)) AddComponent (r.m_Type0);
 			if (typeof (RectTransform).IsAssignableFrom (type)) { transform.MakeRect (); return transform; }
 			var c = (Component)Activator.CreateInstance (type, true);
 			Cloner.FillDefaults (c);
@@ -123,8 +118,6 @@ namespace UnityEngine {
 			return default (T);
 		}
 
-		public bool CompareTag (string tag) { return this.tag == tag; }
-
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			bool received = false;
 			foreach (var mb in components.OfType<MonoBehaviour> ().ToArray ())
@@ -145,14 +138,12 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return gameObjectValue; } }
 		public Transform transform { get { return gameObjectValue.transform; } }
 		public override string name { get { return gameObjectValue != null ? gameObjectValue.name : base.name; } set { if (gameObjectValue != null) gameObjectValue.name = value; else base.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
-		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
 		public T[] GetComponents<T> () { return gameObject.GetComponents<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return gameObject.GetComponentInParent<T> (); }
-		public bool CompareTag (string tag) { return gameObject.CompareTag (tag); }
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage (methodName, value, options); }
 	}
 
@@ -173,18 +164,15 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Behaviour {
-		public Coroutine StartCoroutine (IEnumerator routine) { return Host.StartCoroutine (this, routine, null); }
+		public Coroutine StartCoroutine (IEnumerator routine) { return Host.StartCoroutine (this, routine); }
 		public Coroutine StartCoroutine (string methodName, object value = null) {
 			var m = Host.FindMethod (GetType (), methodName);
 			var routine = (IEnumerator)m.Invoke (this, m.GetParameters ().Length == 0 ? null : new [] { value });
-			return Host.StartCoroutine (this, routine, methodName);
+			return Host.StartCoroutine (this, routine);
 		}
 		public void StopCoroutine (IEnumerator routine) { Host.StopCoroutines (this, c => c.routine == routine); }
-		public void StopCoroutine (Coroutine routine) { Host.StopCoroutines (this, c => c == routine); }
-		public void StopCoroutine (string methodName) { Host.StopCoroutines (this, c => c.methodName == methodName); }
 		public void StopAllCoroutines () { Host.StopCoroutines (this, c => true); }
 		public void Invoke (string methodName, float time) { Host.Invoke (this, methodName, time); }
-		public void CancelInvoke () { Host.CancelInvoke (this, null); }
 		public void CancelInvoke (string methodName) { Host.CancelInvoke (this, methodName); }
 		public static void print (object message) { Debug.Log (message); }
 	}
@@ -207,7 +195,6 @@ namespace UnityEngine {
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
 		internal object waitFor;
 		internal float resumeTime;
@@ -217,9 +204,8 @@ namespace UnityEngine {
 
 	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute {
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent (Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent (Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 	[AttributeUsage (AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
 	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }

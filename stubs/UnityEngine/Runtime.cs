@@ -18,7 +18,7 @@ namespace UnityEngine {
 		internal static void ResetClock () { deltaTime = time = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Moved = 1 }
 	public struct Touch {
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
@@ -92,7 +92,7 @@ namespace UnityEngine {
 	}
 
 	public static class Application {
-		public static string productName = "Car Game", bundleIdentifier = "com.example.cargame", version = "1.0";
+		public static string productName = "Car Game", bundleIdentifier = "com.example.cargame";
 		public static string persistentDataPath = Environment.GetEnvironmentVariable ("UNITY_DATA_PATH") ?? Path.Combine (Path.GetTempPath (), "cargame");
 		/// <summary>Host-readable: the last URL opened and whether the game asked to quit.</summary>
 		public static string LastOpenedUrl { get; private set; }
@@ -100,7 +100,6 @@ namespace UnityEngine {
 		public static void OpenURL (string url) { LastOpenedUrl = url; Debug.Log ("Open URL: " + url); }
 		public static void Quit () { QuitRequested = true; }
 		public static void LoadLevel (string name) { SceneManagement.SceneManager.LoadScene (name); }
-		public static void LoadLevel (int index) { SceneManagement.SceneManager.LoadScene (index); }
 		/// <summary>Writes a blank PNG image: there is no renderer.</summary>
 		public static void CaptureScreenshot (string filename) {
 			var path = Path.IsPathRooted (filename) ? filename : Path.Combine (persistentDataPath, filename);
@@ -119,7 +118,7 @@ namespace UnityEngine {
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
 	}
 
-	public enum CopyTextureSupport { None = 0, Basic = 1 }
+	public enum CopyTextureSupport { None = 0 }
 	public static class SystemInfo {
 		public static GraphicsDeviceType graphicsDeviceType = GraphicsDeviceType.Null;
 		public static string graphicsDeviceVersion = "none", graphicsDeviceVendor = "none";
@@ -139,7 +138,6 @@ namespace UnityEngine {
 	public class WWW : IDisposable {
 		readonly Task<string> request;
 		public WWW (string url) {
-			this.url = url;
 			request = Task.Run (() => {
 				var web = (HttpWebRequest)WebRequest.Create (url);
 				web.Timeout = 10000;
@@ -148,14 +146,12 @@ namespace UnityEngine {
 					return reader.ReadToEnd ();
 			});
 		}
-		public string url { get; private set; }
 		public bool isDone { get { return request.IsCompleted; } }
 		public string error { get { return !isDone ? null : request.IsFaulted ? request.Exception.GetBaseException ().Message : null; } }
-		public string text { get { return isDone && !request.IsFaulted ? request.Result : ""; } }
 		public void Dispose () { }
 	}
 }
 
 namespace UnityEngine.Rendering {
-	public enum GraphicsDeviceType { Direct3D11 = 2, Null = 4, OpenGLES2 = 8, OpenGLES3 = 11, Metal = 16, OpenGLCore = 17, Vulkan = 21 }
+	public enum GraphicsDeviceType { Null = 4 }
 }

@@ -3,7 +3,6 @@
 // destroys every object but those kept with DontDestroyOnLoad and builds the new scene.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.SceneManagement {
 	public struct Scene {

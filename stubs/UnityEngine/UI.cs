@@ -3,7 +3,6 @@
 // is read back, and the host presses buttons, types text and moves sliders through their events.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events {
@@ -32,7 +31,6 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public abstract class UnityEvent<T0> : UnityEventBase {
 		public void AddListener (UnityAction<T0> call) { Add (call); }
-		public void RemoveListener (UnityAction<T0> call) { Remove (call); }
 		public void Invoke (T0 arg0) { InvokeAll (new object[] { arg0 }); }
 	}
 }
@@ -54,14 +52,12 @@ namespace UnityEngine.UI {
 	public struct UIVertex {
 		public Vector3 position;
 		public Color32 color;
-		public Vector2 uv0;
 	}
 	public class VertexHelper {
 		internal readonly List<UIVertex> vertices = new List<UIVertex> ();
-		public int currentVertCount { get { return vertices.Count; } }
 		public void Clear () { vertices.Clear (); }
 		public void AddVert (UIVertex v) { vertices.Add (v); }
-		public void AddVert (Vector3 position, Color32 color, Vector2 uv0) { vertices.Add (new UIVertex { position = position, color = color, uv0 = uv0 }); }
+		public void AddVert (Vector3 position, Color32 color) { vertices.Add (new UIVertex { position = position, color = color }); }
 	}
 
 	public class Graphic : EventSystems.UIBehaviour, IRequiresRect {
@@ -74,7 +70,7 @@ namespace UnityEngine.UI {
 			var r = rectTransform.rect;
 			vh.Clear ();
 			foreach (var corner in new [] { r.min, new Vector2 (r.xMin, r.yMax), r.max, new Vector2 (r.xMax, r.yMin) })
-				vh.AddVert (corner, color, Vector2.zero);
+				vh.AddVert (corner, color);
 		}
 	}
 	public class MaskableGraphic : Graphic { }
@@ -93,7 +89,7 @@ namespace UnityEngine.UI {
 	public class Selectable : EventSystems.UIBehaviour {
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public Image image { get { return targetGraphic as Image ?? GetComponent<Image> (); } set { targetGraphic = value; } }
+		public Image image { get { return targetGraphic as Image ?? GetComponent<Image> (); } }
 		public bool IsInteractable () { return interactable && enabled && gameObject.activeInHierarchy; }
 	}
 
