@@ -42,6 +42,5 @@ public abstract class GameTest {
 	protected static GameObject Named (string name) { return GameObject.Find (name); }
 	protected static string Scene { get { return SceneManager.GetActiveScene ().name; } }
 	protected static GameObject Car { get { return Find<GameController3> ().GetPlayerCar ().gameObject; } }
-	/// <summary>Whether two rotations turn the forward and up axes the same way.</summary>
-	protected static bool SameRotation (Quaternion a, Quaternion b) { return (a * Vector3.forward - b * Vector3.forward).magnitude < 1e-4f && (a * Vector3.up - b * Vector3.up).magnitude < 1e-4f; }
+	protected static bool SameRotation (Quaternion a, Quaternion b) { return a * Vector3.forward == b * Vector3.forward && a * Vector3.up == b * Vector3.up; }
 }

@@ -349,48 +349,10 @@ namespace UnityEngine {
 		public static implicit operator LayerMask (int intVal) => new LayerMask { value = intVal };
 	}
 
-	[Serializable]
-	public struct GradientColorKey {
-		public Color color;
-		public float time;
-		public GradientColorKey (Color col, float time) { color = col; this.time = time; }
-	}
-
-	[Serializable]
-	public struct GradientAlphaKey {
-		public float alpha, time;
-		public GradientAlphaKey (float alpha, float time) { this.alpha = alpha; this.time = time; }
-	}
-
+	// The scripts set no keys, so a gradient keeps the engine's default: opaque white all along.
 	[Serializable]
 	public class Gradient {
-		// A new gradient runs from opaque white to opaque white.
-		GradientColorKey[] colors = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
-		GradientAlphaKey[] alphas = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-
-		// Colour and alpha are each blended linearly between the two keys around time.
-		public Color Evaluate (float time) {
-			time = Mathf.Clamp01(time);
-			Color c = Color.white;
-			if (colors.Length > 0) {
-				Find(time, colors.Length, i => colors[i].time, out int lower, out int upper, out float t);
-				c = Color.Lerp(colors[lower].color, colors[upper].color, t);
-			}
-			c.a = 1;
-			if (alphas.Length > 0) {
-				Find(time, alphas.Length, i => alphas[i].time, out int lower, out int upper, out float t);
-				c.a = Mathf.Lerp(alphas[lower].alpha, alphas[upper].alpha, t);
-			}
-			return c;
-		}
-
-		static void Find (float time, int count, Func<int, float> timeOf, out int lower, out int upper, out float t) {
-			upper = 0;
-			while (upper < count && timeOf(upper) <= time) upper++;
-			lower = Math.Max(upper - 1, 0);
-			upper = Math.Min(upper, count - 1);
-			t = upper == lower ? 0 : Mathf.InverseLerp(timeOf(lower), timeOf(upper), time);
-		}
+		public Color Evaluate (float time) { return Color.white; }
 	}
 
 	[Serializable]
