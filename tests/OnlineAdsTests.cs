@@ -282,9 +282,7 @@ public class OnlineAdsTests : GameTest {
 		Do ("press Paint");
 		Do ("press Brush_" + holder.image.texture.name);
 		Do ("press Brush_stars" + (3 - index));
-		Input.SetKey (KeyCode.Mouse0, true);
-		Host.Step ();
-		Input.SetKey (KeyCode.Mouse0, false);
+		Do ("key Mouse0");
 		Do ("press ApplyPaint");
 		Assert.Contains ("|stars," + index + ",", CarTuningController.TuningStateOf (ContentSettings.Instance.FindCarById ("hatch")));
 	}
