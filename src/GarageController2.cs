@@ -713,7 +713,6 @@ Graphics device vendor: {9}",
             for (var j = 0; j < category.brushes.Length && i < brushButtons.Length; j++, i++)
             {
                 var button = brushButtons[i];
-                var brushCategory = category;
                 var index = j;
 
                 button.image.texture = category.brushes[j];
@@ -721,9 +720,9 @@ Graphics device vendor: {9}",
                 button.button.onClick.RemoveAllListeners();
                 button.button.onClick.AddListener(() =>
                 {
-                    if (brushCategory.IsBrushAvailable(index))
+                    if (category.IsBrushAvailable(index))
                     {
-                        painter.category = brushCategory;
+                        painter.category = category;
                         painter.brush = index;
                     }
                 });
