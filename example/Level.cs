@@ -138,8 +138,12 @@ public static partial class Scenes {
 		map.objectTemplate = Host.Asset (() => Make.Add<Image> ("MapIcon").gameObject);
 		map.targetTransform = Make.Add<Image> ("MapTarget", map.minimapRect).rectTransform;
 		map.zoomFactorText = Make.Txt ("Zoom", map.transform);
-		map.gesture = Make.Add<Canvas> ("MapGestures", map.transform).gameObject.AddComponent<RALNEDEX.GestureDetector> ();
-		map.gesture.touchOverlay = map.minimapRect;
+		// The map's touch area: a fixed frame the size of the 200-unit map at the screen's top-left corner
+		var frame = (RectTransform)Make.Add<Canvas> ("MapGestures", map.transform).transform;
+		frame.position = new Vector3 (0, Screen.height, 0);
+		frame.sizeDelta = new Vector2 (200, 200);
+		map.gesture = frame.gameObject.AddComponent<RALNEDEX.GestureDetector> ();
+		map.gesture.touchOverlay = frame;
 		map.bottomLeft = Point ("BottomLeft", map, -500, -500);
 		map.bottomRight = Point ("BottomRight", map, 500, -500);
 		map.topRight = Point ("TopRight", map, 500, 500);

@@ -266,17 +266,18 @@ public class DrivingTests : GameTest {
 		Host.Run (1);
 		Assert.Equal (2, map.ZoomFactor, 3);
 
-		foreach (var from in new [] { new Vector3 (10, 10, 0), new Vector3 (10, -90, 0) }) {
+		// Drags on the screen: one starts right of the 200-unit touch area at the top-left corner, one inside it
+		foreach (var from in new [] { new Vector3 (250, 600, 0), new Vector3 (50, 600, 0) }) {
 			Input.mousePosition = from;
 			Input.SetKey (KeyCode.Mouse0, true);
 			Host.Step ();
-			Input.mousePosition = from + new Vector3 (80, 40, 0);
+			Input.mousePosition = from + new Vector3 (100, 20, 0);
 			Host.Step ();
 			Input.SetKey (KeyCode.Mouse0, false);
 			Host.Step ();
 		}
-		Near (new Vector2 (40, 20), map.offset);
-		Near (new Vector3 (80, 40, 0), map.minimapRect.localPosition);
+		Near (new Vector2 (50, 10), map.offset);
+		Near (new Vector3 (100, 20, 0), map.minimapRect.localPosition);
 
 		var shop = new GameObject ("Shop").AddComponent<MapProjectable> ();
 		shop.transform.position = new Vector3 (-100, 0, 100);
