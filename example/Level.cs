@@ -78,6 +78,7 @@ public static partial class Scenes {
 		Make.Btn ("RefuelWithCans", gui.helpWhenFuelEnded.transform, gc.RefuelWithCans);
 		gui.popupObject = Make.Obj ("Popup", hud, false);
 		gui.popupImage = Make.Add<Image> ("PopupImage", gui.popupObject.transform);
+		Make.Txt ("PopupText", gui.popupObject.transform);
 		Make.Btn ("ClosePopup", gui.popupObject.transform, () => gui.popupObject.SetActive (false));
 		Make.Btn ("Horn", hud, gc.OnBtnHorn);
 		Make.Btn ("HornUp", hud, gc.OnBtnHornUp);
@@ -138,8 +139,8 @@ public static partial class Scenes {
 		map.objectTemplate = Host.Asset (() => Make.Add<Image> ("MapIcon").gameObject);
 		map.targetTransform = Make.Add<Image> ("MapTarget", map.minimapRect).rectTransform;
 		map.zoomFactorText = Make.Txt ("Zoom", map.transform);
-		// The map's touch area: a fixed frame the size of the 200-unit map at the screen's top-left corner
-		var frame = (RectTransform)Make.Add<Canvas> ("MapGestures", map.transform).transform;
+		// The map's touch area on the HUD canvas: a fixed frame the size of the 200-unit map at the screen's top-left corner
+		var frame = Make.Add<RectTransform> ("MapGestures", map.transform);
 		frame.position = new Vector3 (0, Screen.height, 0);
 		frame.sizeDelta = new Vector2 (200, 200);
 		map.gesture = frame.gameObject.AddComponent<RALNEDEX.GestureDetector> ();

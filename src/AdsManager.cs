@@ -298,10 +298,11 @@ public class AdsManager : MonoBehaviour {
 
 	/// <summary>
 	/// The callback is added to the shared event and remembered so it is removed again after one
-	/// reward, failure or skip.
+	/// reward, failure or skip; a callback still pending from an earlier call is removed first.
 	/// </summary>
 	public bool ShowAdsReward(RewardDelegate success)
 	{
+		ClearTempDelegate ();
 		onRewardWatched += success;
 
 		tempSuccessDelegate = success;

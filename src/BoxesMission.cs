@@ -90,7 +90,7 @@ public class BoxesMission : TimedMission
         guiController = FindObjectOfType<GuiController3>();
         navigator = FindObjectOfType<NavigationTransform>();
         // получаем все коробки
-        boxes = boxesContainerTransform.GetComponentsInChildren<InteractiveObject>();
+        boxes = boxesContainerTransform.GetComponentsInChildren<InteractiveObject>(true);
 
         base.OnEnable();
     }

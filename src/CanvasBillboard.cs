@@ -32,8 +32,8 @@ public class CanvasBillboard : MonoBehaviour {
 
     private void Update() {
         Vector3 direction = lookTransform.position - mainTransform.position;
-        // Quaternion.Euler reads the direction vector's components as Euler angles in degrees.
-        Quaternion rotation = Quaternion.Euler(direction);
+        // The element's forward axis is turned along the direction.
+        Quaternion rotation = Quaternion.LookRotation(direction);
 
         // Shows the direction in the Scene view for debugging only.
         Debug.DrawRay(mainTransform.position, direction, Color.red);

@@ -22,7 +22,7 @@ public class CarPainter : MonoBehaviour {
 
     /// <summary>
     /// With useClone the source material is instantiated first, so the colour is set on a copy
-    /// instead of the shared asset.
+    /// instead of the shared asset; the copy is destroyed once its properties are copied.
     /// </summary>
     public virtual void SetColor(CarTuningController.ColorState c) {
         Material m = useClone ? Instantiate(c.material) : c.material;
@@ -34,13 +34,17 @@ public class CarPainter : MonoBehaviour {
             Material[] mats = r.materials;
             mats[materialIndex].CopyPropertiesFromMaterial(m);
         }
+
+        // The copy has given its properties to the renderers' own materials.
+        if (useClone)
+            Destroy(m);
     }
 
     public virtual void SetColor(Color color) {
         foreach (var r in renderers) {
-            // Without useClone the shared material is recoloured, which affects every object using
-            // it.
-            Material m = useClone ? r.material : r.sharedMaterial;
+            // Without useClone the shared material of the slot is recoloured, which affects every
+            // object using it.
+            Material m = useClone ? r.materials[materialIndex] : r.sharedMaterials[materialIndex];
             SetMaterialColor(m, color);
 
             Material[] mats = r.materials;

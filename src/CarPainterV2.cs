@@ -39,13 +39,16 @@ public class CarPainterV2 : MonoBehaviour {
     #region Methods
 
     public virtual void SetColor(CarTuningController.ColorState c) {
-        // A new copy of c.material is made on every call, so the source material stays unchanged.
+        // A new copy of c.material is made on every call, so the source material stays unchanged;
+        // the renderers copy its properties, and the copy is then destroyed.
         Material m = Instantiate(c.material);
         SetMaterialColor(m, c.color);
 
         foreach (CarPainterRenderer r in renderers) {
             r.paintMaterial = m;
         }
+
+        Destroy(m);
     }
 
     public virtual void SetColor(Color color) {

@@ -285,7 +285,7 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 	}
 
 	void Update () {
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape) && guiCtrl) {
 			SetPause();
 		}
 

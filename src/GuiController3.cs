@@ -127,16 +127,16 @@ public class GuiController3 : MonoBehaviour {
 
 
     /// <summary>
-    /// popup is private and is never assigned here, so this overload needs it to be set from
-    /// elsewhere.
+    /// Shows the message in the Text under popupObject, the popup that the sprite overload shows,
+    /// also while it is hidden.
     /// </summary>
     public void ShowPopup(string message)
     {
-        Text popupText = popup.GetComponentInChildren<Text>();
+        Text popupText = popupObject.GetComponentInChildren<Text>(true);
         if (popupText)
             popupText.text = message;
 
-        popup.SetActive(true);
+        popupObject.SetActive(true);
     }
 
     public void ShowPopup(Sprite sprite)

@@ -84,7 +84,7 @@ public class MainMenuController : MonoBehaviour
 
     public void OnBtnExitTryOurGames()
     {
-        Application.OpenURL(AdsManager.Instance.MarketUrl);
+        Application.OpenURL(AdsManager.Instance.DeveloperProfileUrl);
     }
 
     public void OnBtnFreeRide()

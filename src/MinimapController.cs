@@ -87,10 +87,10 @@ public class MinimapController : MonoBehaviour
 
             switch (mapType)
             {
-                // In the dynamic map the map image moves under a fixed arrow, so only the arrow's
-                // rotation follows the player.
+                // In the dynamic map the map image moves against the player under a fixed arrow, so
+                // only the arrow's rotation follows the player.
                 case MapType.DYNAMIC_MAP:
-                    minimapRect.localPosition = totalOffset;
+                    minimapRect.localPosition = -totalOffset;
                     // The yaw is negated because UI Z rotation runs counter-clockwise while world
                     // yaw runs clockwise seen from above.
                     positionRect.localEulerAngles = new Vector3(0, 0, -(target.rotation.eulerAngles + rotationOffset).y);

@@ -2,7 +2,8 @@ using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
-/// Holds at most one pending point and emits it as a single vertex on the next mesh rebuild.
+/// Holds at most one pending point and emits it as a small square on the mesh rebuild that
+/// DrawPoint requests.
 /// </summary>
 public class MinimapPathGraphic : Graphic
 {
@@ -20,9 +21,16 @@ public class MinimapPathGraphic : Graphic
         {
             var vert = new UIVertex();
             vert.color = pathColor;
-            vert.position = pathPoint;
 
-            vh.AddVert(vert);
+            // Two triangles around the point, as a lone vertex shows nothing.
+            int first = vh.currentVertCount;
+            foreach (Vector3 corner in new[] { new Vector3(-1, -1), new Vector3(-1, 1), new Vector3(1, 1), new Vector3(1, -1) })
+            {
+                vert.position = pathPoint + corner;
+                vh.AddVert(vert);
+            }
+            vh.AddTriangle(first, first + 1, first + 2);
+            vh.AddTriangle(first + 2, first + 3, first);
 
             // The point is cleared after use so each DrawPoint call is emitted only once.
             pathPoint = Vector3.zero;
@@ -32,5 +40,6 @@ public class MinimapPathGraphic : Graphic
     public void DrawPoint(Vector3 point)
     {
         pathPoint = point;
+        SetVerticesDirty();
     }
 }

@@ -79,13 +79,13 @@ public class MouseOrbitImproved : MonoBehaviour
 	}
 
 	/// <summary>
-	/// If the gap is over 180 degrees the target is mapped into 0..360, e.g. current 350 and target
-	/// -10 give 350.
+	/// If the gap is over 180 degrees the target is shifted by whole turns to the nearest of its
+	/// copies, e.g. current 350 and target -10 give 350, and current 10 and target 350 give -10.
 	/// </summary>
 	float GetTargetAngle(float current, float target)
 	{
 		if (Mathf.Abs (current - target) > 180)
-			return (target + 360) % 360;
+			return target + Mathf.Round ((current - target) / 360) * 360;
 		
 		return target;
 	}
@@ -157,6 +157,8 @@ public class MouseOrbitImproved : MonoBehaviour
 					Touch touchZero = Input.GetTouch(0);
 					Touch touchOne = Input.GetTouch(1);
 					curDist = Vector2.Distance(touchZero.position, touchOne.position);
+					// The distance before this frame's move, so a new pinch is not compared with an old one.
+					lastDist = Vector2.Distance(touchZero.position - touchZero.deltaPosition, touchOne.position - touchOne.deltaPosition);
 					// Fingers spreading increase distance and pinching decreases it, scaled by
 					// pinchSpeed / 10.
 					if (curDist > lastDist)
@@ -167,6 +169,7 @@ public class MouseOrbitImproved : MonoBehaviour
 					{
 						distance -= Vector2.Distance(touchZero.deltaPosition, touchOne.deltaPosition) * pinchSpeed / 10;
 					}
+					distance = Mathf.Clamp(distance, minDistance, maxDistance);
 					lastDist = curDist;
 					ManualRotate();
 				}

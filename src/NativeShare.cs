@@ -17,9 +17,6 @@ public class NativeShare : MonoBehaviour
     public void Share(string shareText)
     {
         string shotMediaPath = Application.persistentDataPath + "/" + ScreenshotName;
-        // The capture is requested but the intent is sent at once, so the file may be from an
-        // earlier capture or not yet exist on first share.
-        Application.CaptureScreenshot(ScreenshotName);
 
         // The market link is added only for the Google Play market, overwriting the inspector
         // value.
@@ -29,7 +26,8 @@ public class NativeShare : MonoBehaviour
             url = AdsManager.Instance.MarketUrl;
         }
 
-        Share(shareText, shotMediaPath, url, subject, chooserTitle);
+        // The intent is sent once the capture has been written, at the end of the frame.
+        StartCoroutine(MakeScreenShot(ScreenshotName, () => Share(shareText, shotMediaPath, url, subject, chooserTitle)));
     }
 
     public void Share(string shareText, string imagePath, string url, string subject = "", string chooserTitle = "Share")

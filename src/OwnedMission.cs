@@ -24,7 +24,7 @@ public class OwnedMission : MonoBehaviour
     void MissionOwner_onDestroyed(string id)
     {
         // Here mission is read before the null check below, so it must be assigned.
-        if (ownerId.Equals(id) && mission.activeSelf)
+        if (ownerId.Equals(id) && !mission.activeSelf)
             return;
 
         if(mission)

@@ -34,7 +34,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 
 	protected virtual void JoinFreeRide(string mapId = "map_undefined")
 	{
-		JoinRace (RoomType.FREE_RIDE, "map_undefined", PhotonMatchmaker.FREE_RIDE_PLAYERS_COUNT);
+		JoinRace (RoomType.FREE_RIDE, mapId, PhotonMatchmaker.FREE_RIDE_PLAYERS_COUNT);
 	}
 	
 	protected virtual void JoinRace(RoomType type, string mapId = "map_undefined", byte maxPlayers = 0)

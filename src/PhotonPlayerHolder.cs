@@ -65,8 +65,7 @@ public class PhotonPlayerHolder
     }
 
     /// <summary>
-    /// Only the car id, nickname and tuning parts are sent; colour and number are staged but never
-    /// written here.
+    /// Sends the car id, colour, nickname, number and tuning parts.
     /// </summary>
     public PhotonPlayerHolder Save()
     {
@@ -81,7 +80,9 @@ public class PhotonPlayerHolder
     {
         ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
         props.Add("player_car", carId);
+        props.Add("car_color", carColorIndex);
         props.Add("nickname", nickname);
+        props.Add("car_number", carNumber);
 
         Dictionary<string, string> state = SaveTuningState();
         foreach (string key in state.Keys)
@@ -109,14 +110,15 @@ public class PhotonPlayerHolder
             part = tuningState.Substring(partSize * i, Mathf.Min(partSize, tuningState.Substring(partSize * i).Length));
             data.Add(string.Format("{0}_part{1}", "tuning_state", i), part);
         }
+        // A null value removes the part after the last, so a longer earlier state ends here.
+        data.Add(string.Format("{0}_part{1}", "tuning_state", partsCount), null);
 
         return data;
     }
 
     /// <summary>
     /// Reassembles chunks in order, stopping at the first missing index, so a gap drops every later
-    /// part. Parts left over from a longer earlier state are not removed by Save and would still be
-    /// joined.
+    /// part.
     /// </summary>
     private string GetTuningState()
     {

@@ -46,6 +46,11 @@ public class ComponentTests : GameTest {
 		painter.SetColor (new CarTuningController.ColorState { material = source, color = Color.red });
 		Assert.Equal (Color.red, r.materials[0].GetColor ("_MaskColor"));
 		Assert.False (source.HasProperty ("_MaskColor"));
+		r.sharedMaterials = new [] { shared, Mat ("Standard") };
+		painter.useClone = false;
+		painter.materialIndex = 1;
+		painter.SetColor (Color.yellow);
+		Assert.Equal ((Color.green, Color.yellow), (r.materials[0].color, r.materials[1].color));
 
 		var car = Off ("Car");
 		var v2 = car.AddComponent<CarPainterV2> ();
@@ -194,7 +199,7 @@ public class ComponentTests : GameTest {
 		canvas.gameObject.SetActive (true);
 		Host.Run (0.1f);
 		Assert.True (board.transform.forward == Vector3.right);
-		Assert.True (SameRotation (canvas.transform.localRotation, Quaternion.Euler (10, 0, 20)));
+		Assert.True (SameRotation (canvas.transform.localRotation, Quaternion.LookRotation (new Vector3 (10, 0, 20))));
 	}
 
 	[Fact]
@@ -350,6 +355,19 @@ public class ComponentTests : GameTest {
 		Assert.Equal (y1, Yaw (orbit), 1);
 		Host.Run (4);
 		Assert.True (Yaw (orbit) - y1 > 5);
+
+		// Fingers spread for a while stop at the longest distance; a turn given two turns off goes the short way
+		orbit.pinchSpeed = 1;
+		for (int i = 0; i < 20; i++) {
+			Input.SetTouches (new Touch { phase = TouchPhase.Moved, position = new Vector2 (100 + 10 * i, 0), deltaPosition = new Vector2 (10, 0) }, new Touch ());
+			orbit.UpdateCameraPosition ();
+		}
+		Input.SetTouches ();
+		Assert.Equal (orbit.maxDistance, orbit.distance);
+		var yaw = Yaw (orbit);
+		orbit.SetAngle (new Vector2 (yaw - 740, 20));
+		Host.Step ();
+		Assert.InRange ((Yaw (orbit) - yaw + 540) % 360 - 180, -10, 0);
 	}
 
 	[Fact]
@@ -380,6 +398,8 @@ public class ComponentTests : GameTest {
 		File.Delete (shot);
 		AndroidJavaObject.StartedActivities.Clear ();
 		share.Share ("Look");
+		Assert.Empty (AndroidJavaObject.StartedActivities);
+		Host.Step ();
 		Assert.True (File.Exists (shot));
 		var chooser = AndroidJavaObject.StartedActivities.Single ();
 		Assert.Equal ("Share with...", chooser.Extras["android.intent.extra.TITLE"]);
@@ -390,6 +410,7 @@ public class ComponentTests : GameTest {
 		ads.market = AdsManager.Market.Amazon;
 		share.messageFormat = "Play {0}";
 		share.Share ();
+		Host.Step ();
 		var text = ((AndroidJavaObject)AndroidJavaObject.StartedActivities.Last ().Extras["android.intent.extra.INTENT"]).Extras["android.intent.extra.TEXT"];
 		Assert.Equal ("Play " + Application.productName, text);
 	}

@@ -267,6 +267,8 @@ public class DrivingTests : GameTest {
 		Assert.Equal (2, map.ZoomFactor, 3);
 
 		// Drags on the screen: one starts right of the 200-unit touch area at the top-left corner, one inside it
+		var swipe = Vector2.zero;
+		map.gesture.onSwipe += v => swipe = v;
 		foreach (var from in new [] { new Vector3 (250, 600, 0), new Vector3 (50, 600, 0) }) {
 			Input.mousePosition = from;
 			Input.SetKey (KeyCode.Mouse0, true);
@@ -277,6 +279,7 @@ public class DrivingTests : GameTest {
 			Host.Step ();
 		}
 		Near (new Vector2 (50, 10), map.offset);
+		Near (new Vector2 (100, 20), swipe);
 		Near (new Vector3 (100, 20, 0), map.minimapRect.localPosition);
 
 		var shop = new GameObject ("Shop").AddComponent<MapProjectable> ();
@@ -305,7 +308,9 @@ public class DrivingTests : GameTest {
 		Do ("move car 100 0 200");
 		var cam = Find<RCC_Camera> ().transform.position;
 		var minimap = Find<MinimapController> ();
-		Near (new Vector3 (cam.x, cam.z, cam.y) * minimap.scaleFactor, minimap.minimapRect.localPosition);
+		Near (new Vector3 (cam.x, cam.z, cam.y) * -minimap.scaleFactor, minimap.minimapRect.localPosition);
+		var path = Find<MinimapPathGraphic> ().Mesh;
+		Assert.Equal ((8, 6), (path.currentVertCount, path.currentIndexCount));
 
 		var nav = Find<NavigationTransform> ();
 		Assert.False (On ("NavArrow"));

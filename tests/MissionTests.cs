@@ -111,6 +111,14 @@ public class MissionTests : GameTest {
 		Assert.False (trunk.indicator.enabled);
 		Do ("tap Box1");
 		Assert.False (Shown ("Box1"));
+		Find<GuiController3> ().ShowPopup ("Load the boxes");
+		Assert.Equal ("Load the boxes", Named ("PopupText").GetComponent<UnityEngine.UI.Text> ().text);
+
+		// Switched off and on, the mission puts the loaded box back
+		var boxes = Mission<BoxesMission> ();
+		boxes.gameObject.SetActive (false);
+		boxes.gameObject.SetActive (true);
+		Assert.True (Shown ("Box1"));
 	}
 
 	[Fact]
@@ -234,6 +242,9 @@ public class MissionTests : GameTest {
 		mission.SetActive (false);
 		Spawn ("a");
 		Assert.True (mission.activeSelf);
+		Named ("a").SetActive (false);
+		Assert.False (mission.activeSelf);
+		Spawn ("a");
 		Spawn ("b");
 		Assert.False (mission.activeSelf);
 	}

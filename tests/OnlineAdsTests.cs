@@ -79,6 +79,7 @@ public class OnlineAdsTests : GameTest {
 		Online ();
 		Assert.Null (Named ("Connecting"));
 		Assert.NotNull (Named ("NicknamePanel"));
+		Do ("key Escape");
 		Join ();
 		Assert.True (PhotonNetwork.inRoom);
 		Assert.Null (Named ("OnlineCanvas"));
@@ -87,6 +88,12 @@ public class OnlineAdsTests : GameTest {
 		var me = PhotonMatchmaker.Player;
 		Assert.Equal (new [] { "Bob", "hatch", tuning }, new [] { me.Nickname, me.Car, me.TuningState });
 		Assert.True (PhotonNetwork.player.customProperties.ContainsKey ("tuning_state_part1"));
+		me.CarColor = 2;
+		me.CarNumber = "BOB-2";
+		me.TuningState = "1|2|1||BOB-2";
+		me.Save ();
+		me = PhotonMatchmaker.Player;
+		Assert.Equal ((2, "BOB-2", "1|2|1||BOB-2"), (me.CarColor, me.CarNumber, me.TuningState));
 		Assert.Contains (Car.transform.position, Find<GameController3> ().multiplayerSpawnPoints.Cast<Transform> ().Select (t => t.position));
 		Assert.True (Car.GetComponent<PhotonView> ().isMine);
 		Assert.Equal ("players around : 0", Named ("PlayersCount").GetComponent<Text> ().text);
@@ -133,6 +140,20 @@ public class OnlineAdsTests : GameTest {
 		Assert.Equal (RoomType.FREE_RIDE, holder.Type);
 		Assert.Equal (Constants.FREE_RIDE_SCENE, holder.Map);
 		Assert.NotNull (Car);
+	}
+
+	class FreeRideJoiner : PhotonMatchmakerBehaviour {
+		public void Join (string map) { JoinFreeRide (map); }
+	}
+
+	[Fact]
+	public void FreeRideJoinAsksForItsMap () {
+		PhotonNetwork.ConnectUsingSettings ("1.0");
+		var joiner = new GameObject ("Joiner").AddComponent<FreeRideJoiner> ();
+		Host.Run (0.2f);
+		joiner.Join ("Harbour");
+		Host.Run (0.2f);
+		Assert.Equal ((RoomType.FREE_RIDE, "Harbour"), (PhotonMatchmaker.Room.Type, PhotonMatchmaker.Room.Map));
 	}
 
 	[Fact]
@@ -260,6 +281,12 @@ public class OnlineAdsTests : GameTest {
 			Assert.False (Ads.ShowAdsReward (() => rewards++));
 			Assert.Equal (new [] { 4, 1 }, new [] { rewards, fails });
 			Assert.Equal ("rewardedVideo Default", Chartboost.CacheRequests.Last ());
+			// A video closed before its end reports nothing; its callback pays nothing later
+			Chartboost.SetAvailable (false, true, 1, false);
+			Assert.True (Ads.ShowAdsReward (() => rewards += 10));
+			Chartboost.SetAvailable (false, true);
+			Assert.True (Ads.ShowAdsReward (() => rewards++));
+			Assert.Equal (5, rewards);
 		} finally {
 			AdsManager.onRewardWatchFailed -= failed;
 		}

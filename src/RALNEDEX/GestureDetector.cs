@@ -18,6 +18,7 @@ namespace RALNEDEX
 
         private static GestureDetector instance;
         private Vector3 prevTouchPosition;
+        private Vector3 pressPosition;
         private bool isPressed = false;
         private Canvas canvas;
 
@@ -31,7 +32,7 @@ namespace RALNEDEX
 
         private void Awake()
         {
-            canvas = GetComponent<Canvas>();
+            canvas = GetComponentInParent<Canvas>();
             if (canvas == null && touchOverlay != null)
             {
                 Debug.Log("GestureDetector have to be a child of Canvas for access to extended touch functionality.");
@@ -59,15 +60,17 @@ namespace RALNEDEX
             {
                 isPressed = true;
                 prevTouchPosition = Input.mousePosition;
+                pressPosition = Input.mousePosition;
             }
 
             // A swipe is reported on every release inside the overlay, even if no press started
-            // there, so the vector can be measured from a stale position.
+            // there, so the vector can be measured from a stale position. It runs from the press
+            // to the release.
             if (Input.GetMouseButtonUp(0))
             {
                 if (onSwipe != null)
                 {
-                    onSwipe((Vector2)(Input.mousePosition - prevTouchPosition));
+                    onSwipe((Vector2)(Input.mousePosition - pressPosition));
                 }
                 isPressed = false;
             }

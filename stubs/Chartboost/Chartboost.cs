@@ -19,7 +19,7 @@ namespace ChartboostSDK {
 		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;
 		public static event Action<CBLocation, int> didCompleteRewardedVideo;
 
-		static bool interstitialLoaded, rewardedVideoLoaded;
+		static bool interstitialLoaded, rewardedVideoLoaded, watchedToEnd;
 		static int rewardAmount;
 
 		// Cache requests in call order ("moreApps Default", "rewardedVideo Default"); caching loads nothing.
@@ -27,12 +27,13 @@ namespace ChartboostSDK {
 		// Location of the last ad actually shown (interstitial or rewarded video), null if none.
 		public static CBLocation LastShown;
 
-		// Test side: makes one interstitial and/or one rewarded video (paying reward) loaded.
-		// Each show consumes its loaded ad.
-		public static void SetAvailable (bool interstitial, bool rewardedVideo, int reward = 1) {
+		// Test side: makes one interstitial and/or one rewarded video (paying reward) loaded; a video
+		// not watched to its end is closed with no completion. Each show consumes its loaded ad.
+		public static void SetAvailable (bool interstitial, bool rewardedVideo, int reward = 1, bool watchToEnd = true) {
 			interstitialLoaded = interstitial;
 			rewardedVideoLoaded = rewardedVideo;
 			rewardAmount = reward;
+			watchedToEnd = watchToEnd;
 		}
 
 		public static void cacheMoreApps (CBLocation location) { CacheRequests.Add ("moreApps " + location); }
@@ -54,7 +55,7 @@ namespace ChartboostSDK {
 			if (!rewardedVideoLoaded) return;
 			rewardedVideoLoaded = false;
 			LastShown = location;
-			didCompleteRewardedVideo?.Invoke (location, rewardAmount);
+			if (watchedToEnd) didCompleteRewardedVideo?.Invoke (location, rewardAmount);
 		}
 	}
 }

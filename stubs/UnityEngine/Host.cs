@@ -212,6 +212,7 @@ namespace UnityEngine {
 			Broadcast ("LateUpdate");
 			foreach (var g in Live ().OfType<UI.Graphic> ()) g.Rebuild ();
 			Render ();
+			Application.WriteCaptures ();
 			Broadcast ("OnGUI");
 			ResumeCoroutines ("end");
 			foreach (var d in pendingDestroys.ToArray ())

@@ -100,13 +100,19 @@ namespace UnityEngine {
 		public static void OpenURL (string url) { LastOpenedUrl = url; Debug.Log ("Open URL: " + url); }
 		public static void Quit () { QuitRequested = true; }
 		public static void LoadLevel (string name) { SceneManagement.SceneManager.LoadScene (name); }
-		/// <summary>Writes a blank PNG image: there is no renderer.</summary>
-		public static void CaptureScreenshot (string filename) {
-			var path = Path.IsPathRooted (filename) ? filename : Path.Combine (persistentDataPath, filename);
-			Directory.CreateDirectory (Path.GetDirectoryName (path));
-			File.WriteAllBytes (path, Convert.FromBase64String ("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII="));
+		static readonly List<string> captures = new List<string> ();
+		/// <summary>Asks for the frame's picture, written when the frame has been rendered.</summary>
+		public static void CaptureScreenshot (string filename) { captures.Add (filename); }
+		/// <summary>Writes each asked-for capture as a blank PNG image: there is no renderer.</summary>
+		internal static void WriteCaptures () {
+			foreach (var filename in captures) {
+				var path = Path.IsPathRooted (filename) ? filename : Path.Combine (persistentDataPath, filename);
+				Directory.CreateDirectory (Path.GetDirectoryName (path));
+				File.WriteAllBytes (path, Convert.FromBase64String ("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII="));
+			}
+			captures.Clear ();
 		}
-		internal static void ResetState () { LastOpenedUrl = null; QuitRequested = false; }
+		internal static void ResetState () { LastOpenedUrl = null; QuitRequested = false; captures.Clear (); }
 	}
 
 	public static class Debug {

@@ -55,17 +55,29 @@ namespace UnityEngine.UI {
 	}
 	public class VertexHelper {
 		internal readonly List<UIVertex> vertices = new List<UIVertex> ();
-		public void Clear () { vertices.Clear (); }
+		readonly List<int> indices = new List<int> ();
+		public int currentVertCount { get { return vertices.Count; } }
+		public int currentIndexCount { get { return indices.Count; } }
+		public void Clear () { vertices.Clear (); indices.Clear (); }
 		public void AddVert (UIVertex v) { vertices.Add (v); }
 		public void AddVert (Vector3 position, Color32 color) { vertices.Add (new UIVertex { position = position, color = color }); }
+		public void AddTriangle (int idx0, int idx1, int idx2) { indices.AddRange (new [] { idx0, idx1, idx2 }); }
 	}
 
 	public class Graphic : EventSystems.UIBehaviour, IRequiresRect {
 		public Color color = Color.white;
-		internal VertexHelper mesh = new VertexHelper ();
+		bool dirty = true;
+		/// <summary>Host-readable: the mesh of the last rebuild.</summary>
+		public VertexHelper Mesh { get; } = new VertexHelper ();
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
-		/// <summary>The canvas rebuild, run by the host each frame.</summary>
-		internal void Rebuild () { mesh.Clear (); OnPopulateMesh (mesh); }
+		public void SetVerticesDirty () { dirty = true; }
+		/// <summary>The canvas rebuild, run by the host each frame for the graphics marked dirty.</summary>
+		internal void Rebuild () {
+			if (!dirty) return;
+			dirty = false;
+			Mesh.Clear ();
+			OnPopulateMesh (Mesh);
+		}
 		protected virtual void OnPopulateMesh (VertexHelper vh) {
 			var r = rectTransform.rect;
 			vh.Clear ();
