@@ -508,6 +508,7 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 		} else {
 			guiCtrl.noVideoDialog.SetActive(true);
 		}
+		www.Dispose();
 	}
 
 	public void OnBtnRefuel() {

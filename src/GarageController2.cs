@@ -92,6 +92,11 @@ public class GarageController2 : MonoBehaviour
 
     private IAPButton lockButton;
 
+    /// <summary>
+    /// The unlock countdown of the shown car, while it runs.
+    /// </summary>
+    private IEnumerator carLockTimer;
+
     #region Overrides
     void Start()
     {
@@ -417,13 +422,13 @@ Graphics device vendor: {9}",
             });
         }
 
-        // Stops the previous car's unlock timer; this also stops the colour timer loop started by
-        // OnOpenPaintMenu.
-        StopAllCoroutines();
+        // Stops the previous car's unlock timer alone.
+        if (carLockTimer != null)
+            StopCoroutine(carLockTimer);
 
         // The countdown runs only for locked cars that unlock by time, whatever their lockType.
         if (!cs.state.Available && cs.state.unlockByTimeIgnoreLockType && !PlayerInfo.IsAdmin)
-            StartCoroutine(UpdateTimer(cs));
+            StartCoroutine(carLockTimer = UpdateTimer(cs));
         else
             carLockTimerText.text = string.Empty;
 
@@ -530,8 +535,8 @@ Graphics device vendor: {9}",
 
     private void OnOpenPaintMenu()
     {
-        // The loop runs until StopAllCoroutines in OnFinishPainting or UpdateButtons; opening the
-        // menu again starts another one.
+        // The loop runs until StopAllCoroutines in OnFinishPainting; opening the menu again starts
+        // another one.
         StartCoroutine(UpdateTimers());
     }
 
@@ -611,6 +616,7 @@ Graphics device vendor: {9}",
             dialogNoConnection.SetActive(true);
         else
             dialogNoVideo.SetActive(true);
+        www.Dispose();
     }
 
     IEnumerator UpdateTimers()

@@ -75,14 +75,21 @@ public class GarageGUIController : MonoBehaviour
     public void ShowMoney(string message, Color clr)
     {
         moneyTxt.text = message;
-        // Started by name so StopCoroutine("ChangeColor") could stop it; calls that overlap can
-        // capture the flash colour as the one to restore.
+        // Started by name so StopCoroutine("ChangeColor") could stop it.
         StartCoroutine("ChangeColor", clr);
     }
 
+    /// <summary>
+    /// The money text's own colour, taken before its first flash, so that overlapping flashes
+    /// restore it.
+    /// </summary>
+    Color? moneyColor;
+
     IEnumerator ChangeColor(Color clr)
     {
-        Color tmpColor = moneyTxt.color;
+        if (moneyColor == null)
+            moneyColor = moneyTxt.color;
+        Color tmpColor = moneyColor.Value;
         moneyTxt.color = clr;
         yield return new WaitForSeconds(1);
         moneyTxt.color = tmpColor;
