@@ -11,6 +11,11 @@ public class MinimapPathGraphic : Graphic
 
     Vector3 pathPoint = Vector3.zero;
 
+    /// <summary>
+    /// Corners of the square that stands for the point, around it.
+    /// </summary>
+    static readonly Vector3[] pointCorners = { new Vector3(-1, -1), new Vector3(-1, 1), new Vector3(1, 1), new Vector3(1, -1) };
+
     protected override void OnPopulateMesh(VertexHelper vh)
     {
         base.OnPopulateMesh(vh);
@@ -24,7 +29,7 @@ public class MinimapPathGraphic : Graphic
 
             // Two triangles around the point, as a lone vertex shows nothing.
             int first = vh.currentVertCount;
-            foreach (Vector3 corner in new[] { new Vector3(-1, -1), new Vector3(-1, 1), new Vector3(1, 1), new Vector3(1, -1) })
+            foreach (Vector3 corner in pointCorners)
             {
                 vert.position = pathPoint + corner;
                 vh.AddVert(vert);
