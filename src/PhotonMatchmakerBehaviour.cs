@@ -32,12 +32,12 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 		PhotonNetwork.Disconnect ();
 	}
 
-	protected virtual void JoinFreeRide(string mapId = "map_undefined")
+	protected virtual void JoinFreeRide(string mapId = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED)
 	{
 		JoinRace (RoomType.FREE_RIDE, mapId, PhotonMatchmaker.FREE_RIDE_PLAYERS_COUNT);
 	}
 	
-	protected virtual void JoinRace(RoomType type, string mapId = "map_undefined", byte maxPlayers = 0)
+	protected virtual void JoinRace(RoomType type, string mapId = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED, byte maxPlayers = PhotonMatchmaker.MAX_PLAYERS_NO_LIMIT)
 	{
 		Debug.Log ("Joining race " + type + " map " + mapId);
 		tempRoomType = type;
@@ -58,7 +58,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 		}
 	}
 	
-	protected virtual void CreateRace(RoomType type, string mapId = "map_undefined", byte maxPlayers = 0)
+	protected virtual void CreateRace(RoomType type, string mapId = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED, byte maxPlayers = PhotonMatchmaker.MAX_PLAYERS_NO_LIMIT)
 	{
 		Debug.Log ("Creating race " + type + " map " + mapId);
 		tempRoomType = type;
@@ -74,7 +74,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 		Debug.Log ("Room joined");
 		// Clears the request so a later return to master doesn't join again.
 		tempRoomType = RoomType.UNDEFINED;
-		tempRoomMap = "map_undefined";
+		tempRoomMap = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED;
 		tempMaxPlayers = 0;
 		OnMatchmakerEvent (MatchmakerEventType.ROOM_JOINED);
 	}
@@ -99,7 +99,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 		{
 			Debug.Log ("Failed to join room. Empty temp state! Exit matchmaker.");
 			tempRoomType = RoomType.UNDEFINED;
-			tempRoomMap = "map_undefined";
+			tempRoomMap = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED;
 			tempMaxPlayers = 0;
 			OnMatchmakerEvent (MatchmakerEventType.FAIL_TO_JOIN_ROOM);
 		}
@@ -135,7 +135,7 @@ public class PhotonMatchmakerBehaviour : Photon.PunBehaviour
 		}
 
 		tempRoomType = RoomType.UNDEFINED;
-		tempRoomMap = "map_undefined";
+		tempRoomMap = PhotonMatchmaker.MAP_PROPERTY_UNDEFINED;
 		tempMaxPlayers = 0;
 	}
 

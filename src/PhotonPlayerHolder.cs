@@ -36,25 +36,25 @@ public class PhotonPlayerHolder
     {
         // Missing keys fall back to defaults: empty car id, colour -1, nickname "Blaster!", number
         // "PLAYER".
-        get { return Player.customProperties.ContainsKey("player_car") ? (string)Player.customProperties["player_car"] : string.Empty; }
+        get { return Player.customProperties.ContainsKey(PhotonMatchmaker.PLAYER_CAR_PROPERTY) ? (string)Player.customProperties[PhotonMatchmaker.PLAYER_CAR_PROPERTY] : string.Empty; }
         set { carId = value; }
     }
 
     public int CarColor
     {
-        get { return Player.customProperties.ContainsKey("car_color") ? (int)Player.customProperties["car_color"] : -1; }
+        get { return Player.customProperties.ContainsKey(PhotonMatchmaker.PLAYER_CAR_COLOR_PROPERTY) ? (int)Player.customProperties[PhotonMatchmaker.PLAYER_CAR_COLOR_PROPERTY] : -1; }
         set { carColorIndex = value; }
     }
 
     public string Nickname
     {
-        get { return Player.customProperties.ContainsKey("nickname") ? (string)Player.customProperties["nickname"] : "Blaster!"; }
+        get { return Player.customProperties.ContainsKey(PhotonMatchmaker.PLAYER_NICKNAME_PROPERTY) ? (string)Player.customProperties[PhotonMatchmaker.PLAYER_NICKNAME_PROPERTY] : "Blaster!"; }
         set { nickname = value; }
     }
 
     public string CarNumber
     {
-        get { return Player.customProperties.ContainsKey("car_number") ? (string)Player.customProperties["car_number"] : "PLAYER"; }
+        get { return Player.customProperties.ContainsKey(PhotonMatchmaker.PLAYER_CARNUMBER_PROPERTY) ? (string)Player.customProperties[PhotonMatchmaker.PLAYER_CARNUMBER_PROPERTY] : "PLAYER"; }
         set { carNumber = value; }
     }
 
@@ -79,10 +79,10 @@ public class PhotonPlayerHolder
     private ExitGames.Client.Photon.Hashtable GenerateProperties()
     {
         ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
-        props.Add("player_car", carId);
-        props.Add("car_color", carColorIndex);
-        props.Add("nickname", nickname);
-        props.Add("car_number", carNumber);
+        props.Add(PhotonMatchmaker.PLAYER_CAR_PROPERTY, carId);
+        props.Add(PhotonMatchmaker.PLAYER_CAR_COLOR_PROPERTY, carColorIndex);
+        props.Add(PhotonMatchmaker.PLAYER_NICKNAME_PROPERTY, nickname);
+        props.Add(PhotonMatchmaker.PLAYER_CARNUMBER_PROPERTY, carNumber);
 
         Dictionary<string, string> state = SaveTuningState();
         foreach (string key in state.Keys)
@@ -108,10 +108,10 @@ public class PhotonPlayerHolder
         for (int i = 0; i < partsCount; i++)
         {
             part = tuningState.Substring(partSize * i, Mathf.Min(partSize, tuningState.Substring(partSize * i).Length));
-            data.Add(string.Format("{0}_part{1}", "tuning_state", i), part);
+            data.Add(string.Format("{0}_part{1}", PhotonMatchmaker.PLAYER_TUNING_STATE_PROPERTY, i), part);
         }
         // A null value removes the part after the last, so a longer earlier state ends here.
-        data.Add(string.Format("{0}_part{1}", "tuning_state", partsCount), null);
+        data.Add(string.Format("{0}_part{1}", PhotonMatchmaker.PLAYER_TUNING_STATE_PROPERTY, partsCount), null);
 
         return data;
     }
@@ -123,9 +123,9 @@ public class PhotonPlayerHolder
     private string GetTuningState()
     {
         string state = string.Empty;
-        for (int i = 0; Player.customProperties.ContainsKey(string.Format("{0}_part{1}", "tuning_state", i)); i++)
+        for (int i = 0; Player.customProperties.ContainsKey(string.Format("{0}_part{1}", PhotonMatchmaker.PLAYER_TUNING_STATE_PROPERTY, i)); i++)
         {
-            state += (string)Player.customProperties[string.Format("{0}_part{1}", "tuning_state", i)];
+            state += (string)Player.customProperties[string.Format("{0}_part{1}", PhotonMatchmaker.PLAYER_TUNING_STATE_PROPERTY, i)];
         }
         return state;
     }

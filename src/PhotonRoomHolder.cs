@@ -23,14 +23,14 @@ public class PhotonRoomHolder
     public RoomType Type
     {
         // A missing room_type reads as enum value 0.
-        get { return (RoomType)(PhotonRoom.customProperties.ContainsKey("room_type") ? (int)PhotonRoom.customProperties["room_type"] : 0); }
+        get { return (RoomType)(PhotonRoom.customProperties.ContainsKey(PhotonMatchmaker.ROOM_TYPE_PROPERTY) ? (int)PhotonRoom.customProperties[PhotonMatchmaker.ROOM_TYPE_PROPERTY] : 0); }
         set { type = value; }
     }
 
     public string Map
     {
         // A missing map reads as "map_undefined".
-        get { return PhotonRoom.customProperties.ContainsKey("room_map") ? (string)PhotonRoom.customProperties["room_map"] : "map_undefined"; }
+        get { return PhotonRoom.customProperties.ContainsKey(PhotonMatchmaker.ROOM_MAP_PROPERTY) ? (string)PhotonRoom.customProperties[PhotonMatchmaker.ROOM_MAP_PROPERTY] : PhotonMatchmaker.MAP_PROPERTY_UNDEFINED; }
         set { map = value; }
     }
 
