@@ -175,7 +175,7 @@ public class GPSNavigator : MonoBehaviour
 
     public GameObject ProjectTransform(Transform transform)
     {
-        var go = Instantiate(objectTemplate, container) as GameObject;
+        var go = Instantiate(objectTemplate, container);
         // Adding the same transform twice throws, because it is a dictionary key.
         mapObjects.Add(transform, go.GetComponent<RectTransform>());
         
@@ -245,7 +245,7 @@ public class GPSNavigator : MonoBehaviour
                     positionRect.localEulerAngles = new Vector3(0, 0, -(target.rotation.eulerAngles + rotationOffset).y);
                     break;
                 case MapType.STATIC:
-                    minimapRect.localPosition = (Vector3)(offset * zoomFactor);
+                    minimapRect.localPosition = offset * zoomFactor;
                     positionRect.localPosition = playerPosition;
                     positionRect.localEulerAngles = new Vector3(0, 0, -(target.rotation.eulerAngles + rotationOffset).y);
                     break;

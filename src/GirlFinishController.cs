@@ -20,7 +20,7 @@ public class GirlFinishController : MonoBehaviour
     /// <summary>
     /// Маска слоев машины
     /// </summary>
-    public LayerMask mask = (LayerMask) 0;
+    public LayerMask mask = 0;
 
     /// <summary>
     /// Runs every physics step while a collider stays in the trigger, so the car finishes by

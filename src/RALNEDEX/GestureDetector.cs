@@ -70,7 +70,7 @@ namespace RALNEDEX
             {
                 if (onSwipe != null)
                 {
-                    onSwipe((Vector2)(Input.mousePosition - pressPosition));
+                    onSwipe(Input.mousePosition - pressPosition);
                 }
                 isPressed = false;
             }
@@ -96,7 +96,7 @@ namespace RALNEDEX
             else
           if (onMove != null)
             {
-                onMove((Vector2)(Input.mousePosition - prevTouchPosition));
+                onMove(Input.mousePosition - prevTouchPosition);
             }
             // The move delta is the per-frame difference, not the total since the press.
             prevTouchPosition = Input.mousePosition;
