@@ -310,8 +310,6 @@ public class GPSNavigator : MonoBehaviour
             if (target3dTransform == null)
                 return;
 
-            Canvas canvas = GetComponentInParent<Canvas>();
-            float scaleFactor = canvas ? canvas.scaleFactor : 1;
             targetScreenPosition = CalculateScreenPosition(target3dTransform.position);
             targetTransform.localPosition = targetScreenPosition;
         }

@@ -76,7 +76,6 @@ public class MinimapController : MonoBehaviour
             // смещение позиции игрока
             Vector3 totalOffset = positionOffset + target.position * scaleFactor;
             // инвертирование координат
-            totalOffset = positionOffset + target.position * scaleFactor;
             {
                 // World Z is forward but the UI plane uses Y, so Y and Z are swapped to put
                 // forward movement on the map's vertical axis.

@@ -7,7 +7,7 @@ public class Navigator : MonoBehaviour
 {
     public GameObject target;
     private Transform myTransform;
-    private Vector3 targetCalc;
+    private Vector3 targetPosition;
 
     void Start()
     {
@@ -18,14 +18,14 @@ public class Navigator : MonoBehaviour
     {
         target = _target;
         // The position is copied at assignment; a moving target is not followed.
-        targetCalc = new Vector3(_target.transform.position.x, _target.transform.position.y, _target.transform.position.z);
+        targetPosition = _target.transform.position;
     }
 
     void FixedUpdate()
     {
         if (target)
         {
-            Vector3 targetDir = targetCalc - myTransform.position;
+            Vector3 targetDir = targetPosition - myTransform.position;
             // Turns at most 7 radians per second.
             float step = 7f * Time.deltaTime;
             Vector3 newDir = Vector3.RotateTowards(myTransform.forward, targetDir, step, 0.0f);

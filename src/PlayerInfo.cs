@@ -61,22 +61,22 @@ public class PlayerInfo
     public static bool IsRewardRecieved(string carId, int colorNumber)
     {
         // Reward keys combine car id and colour, for example "reward_recieved_gt_2".
-        return ExtendedPrefs.GetBool(string.Format("{0}", string.Format(REWARD_TAG_FORMAT, carId, colorNumber)), false);
+        return ExtendedPrefs.GetBool(string.Format(REWARD_TAG_FORMAT, carId, colorNumber), false);
     }
 
     public static void SetRewardRecieved(string carId, int colorNumber, bool value = true)
     {
-        ExtendedPrefs.SetBool(string.Format("{0}", string.Format(REWARD_TAG_FORMAT, carId, colorNumber)), value);
+        ExtendedPrefs.SetBool(string.Format(REWARD_TAG_FORMAT, carId, colorNumber), value);
     }
 
     public static long GetLastTimedRewardTime(string carId, int colorNumber)
     {
-        return ExtendedPrefs.GetLong(string.Format("{0}", string.Format(TIMED_REWARD_TAG_FORMAT, carId, colorNumber)), 0L);
+        return ExtendedPrefs.GetLong(string.Format(TIMED_REWARD_TAG_FORMAT, carId, colorNumber), 0L);
     }
 
     public static void SetLastRewardTime(string carId, int colorNumber, long value)
     {
-        ExtendedPrefs.SetLong(string.Format("{0}", string.Format(TIMED_REWARD_TAG_FORMAT, carId, colorNumber)), value);
+        ExtendedPrefs.SetLong(string.Format(TIMED_REWARD_TAG_FORMAT, carId, colorNumber), value);
     }
 
     public static string Nickname
