@@ -9,8 +9,8 @@ public class ScreenFader : MonoBehaviour
 {
     public string nextLevelName;
     Image image;
-    Color32 colorWhite = new Color32(255, 255, 255, 0);
-    Color32 colorBlack = new Color32(255, 255, 255, 255);
+    Color32 colorTransparent = new Color32(255, 255, 255, 0);
+    Color32 colorOpaque = new Color32(255, 255, 255, 255);
     public float fadeSpeed = 1.5f;
     public float showLogoDelay = 5f;
     bool up = true;
@@ -18,7 +18,7 @@ public class ScreenFader : MonoBehaviour
     void Awake()
     {
         image = GetComponent<Image>();
-        image.color = colorWhite;
+        image.color = colorTransparent;
         Invoke("ShowLogo", showLogoDelay);
     }
 
@@ -33,11 +33,11 @@ public class ScreenFader : MonoBehaviour
         {
             // The lerp factor grows with time since startup and clamps at 1, so the fade finishes
             // quickly after the first frames.
-            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+            image.color = Color32.Lerp(image.color, colorOpaque, fadeSpeed * Time.time);
         }
         else
         {
-            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+            image.color = Color32.Lerp(image.color, colorTransparent, fadeSpeed * Time.time);
             // Loading repeats every frame until the scene changes.
             if (image.color.a <= 0.01f)
             {

@@ -9,11 +9,11 @@ public class ScreenFader1 : MonoBehaviour
 {
 	public string nextLevelName;
 	Image image;
-	Color32 colorWhite1 = new Color32(0, 0, 0, 255);
-	Color32 colorBlack1 = new Color32(255, 255, 255, 255);
+	Color32 colorBlack = new Color32(0, 0, 0, 255);
+	Color32 colorWhite = new Color32(255, 255, 255, 255);
 
-	Color32 colorWhite = new Color32(255, 255, 255, 0);
-	Color32 colorBlack = new Color32(255, 255, 255, 255);
+	Color32 colorTransparent = new Color32(255, 255, 255, 0);
+	Color32 colorOpaque = new Color32(255, 255, 255, 255);
 	public float fadeSpeed = 1.5f;
 	public float showLogoDelay = 5f;
 	bool up = true;
@@ -21,7 +21,7 @@ public class ScreenFader1 : MonoBehaviour
 	void Awake()
 	{
 		image = GetComponent<Image>();
-		image.color = colorWhite1;
+		image.color = colorBlack;
 		Invoke("ShowLogo", showLogoDelay);
 	}
 
@@ -34,12 +34,12 @@ public class ScreenFader1 : MonoBehaviour
 	{
 		if (up)
 		{
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, colorOpaque, fadeSpeed * Time.time);
 		}
 		else
 		{
 			// The fade-out target is transparent white, not black.
-			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, colorTransparent, fadeSpeed * Time.time);
 			if (image.color.a <= 0.01f)
 			{
 				if (nextLevelName != null && !nextLevelName.Equals(String.Empty))
