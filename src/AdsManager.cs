@@ -13,7 +13,7 @@ public class AdsManager : MonoBehaviour {
 
 	public Market market;
 
-	[HeaderAttribute("Links")]
+	[Header("Links")]
 	public string googlePlayUrl = "https://play.google.com/store/apps/developer?id=Calbetor%20Games";
 	public string amazonUrl = string.Empty;
 	public string appstoreUrl = string.Empty;
