@@ -8,15 +8,14 @@ public class BlinkerEnabler : MonoBehaviour {
     public BlinkerDirection direction;
 
     private void OnTriggerEnter(Collider c) {
-        // The layer test passes only when the collider's layer bit is already in collisionMask.
-        if (collisionMask == (collisionMask | (1 << c.gameObject.layer))) {
+        if (Utilities.IsMaskContainsLayer(collisionMask, c.gameObject.layer)) {
             // Expects an RCC_CarControllerV3 on the collider or one of its parents.
             c.gameObject.GetComponentInParent<RCC_CarControllerV3>().indicatorsOn = direction == BlinkerDirection.LEFT ? RCC_CarControllerV3.IndicatorsOn.Left : RCC_CarControllerV3.IndicatorsOn.Right;
         }
     }
 
     private void OnTriggerExit(Collider c) {
-        if (collisionMask == (collisionMask | (1 << c.gameObject.layer))) {
+        if (Utilities.IsMaskContainsLayer(collisionMask, c.gameObject.layer)) {
             c.gameObject.GetComponentInParent<RCC_CarControllerV3>().indicatorsOn = RCC_CarControllerV3.IndicatorsOn.Off;
         }
     }

@@ -21,7 +21,7 @@ public class LayerCullDistances : MonoBehaviour
             {
                 // True when layer i is in the mask; for example, a mask of 0b101 matches layers 0
                 // and 2.
-                if(ld.mask == (ld.mask | (1<<i))) //вычисляем маску
+                if(Utilities.IsMaskContainsLayer(ld.mask, i)) //вычисляем маску
                 {
                     distances[i] = ld.distance;
                 }
