@@ -89,10 +89,9 @@ public class GarageGUIController : MonoBehaviour
     {
         if (moneyColor == null)
             moneyColor = moneyTxt.color;
-        Color tmpColor = moneyColor.Value;
         moneyTxt.color = clr;
         yield return new WaitForSeconds(1);
-        moneyTxt.color = tmpColor;
+        moneyTxt.color = moneyColor.Value;
     }
 
     public void DisabledAll()
